@@ -1,0 +1,14 @@
+namespace CyvaVan.Win7.ValueConverters
+{
+    using System;
+    using Common.Shared.ValueConverters;
+
+    public class CopyConfigurationSelfCheckboxEnableConverter : OneWayMultiValueConverter
+    {
+        public override object DoConvert(object[] values, object parameter)
+        {
+            // Enabled only when the two bound values differ; first must be non-null.
+            return !values[0].Equals(values[1]);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Windows;
+using System.Windows.Controls;
+using CyvaVan.Core.ViewModels.ModalDialog;
+
+namespace CyvaVan.Win7.Views.ModalDialogs
+{
+    /// <summary>
+    /// Interaction logic for ConfigureFanTypesView.xaml
+    /// </summary>
+    public partial class ConfigureFanTypesView
+    {
+        public ConfigureFanTypesView()
+        {
+            InitializeComponent();
+        }
+
+        public ConfigureFanTypesView(ConfigureFanTypesViewModel context)
+            : this()
+        {
+            DataContext = context;
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            // The window closes first and Apply runs afterwards. DataContext is still set on the
+            // view when Apply runs.
+            Window.GetWindow(this).Close();
+            (this.DataContext as ConfigureFanTypesViewModel).Apply.Execute(null);
+        }
+    }
+}

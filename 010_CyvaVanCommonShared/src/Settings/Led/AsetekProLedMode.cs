@@ -1,0 +1,15 @@
+namespace CyvaVan.Common.Shared.Settings.Led
+{
+    public enum AsetekProLedMode
+    {
+        /// <summary>
+        /// Values are ordinal; keep the order when adding modes.
+        /// </summary>
+        Static,
+        Blink,
+        ColorPulse,
+        ColorShift,
+        Rainbow,
+        Temperature
+    }
+}

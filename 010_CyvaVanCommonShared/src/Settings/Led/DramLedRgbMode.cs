@@ -1,0 +1,13 @@
+namespace CyvaVan.Common.Shared.Settings.Led
+{
+    /// <summary>
+    /// Byte-backed with explicit values; keep these numbers stable.
+    /// </summary>
+    public enum DramLedRgbMode : byte
+    {
+        Static = 0x00,
+        ColorPulse = 0x01,
+        ColorShift = 0x02,
+        Rainbow = 0x03,
+    }
+}

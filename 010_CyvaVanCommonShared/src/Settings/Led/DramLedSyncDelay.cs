@@ -1,0 +1,13 @@
+namespace CyvaVan.Common.Shared.Settings.Led
+{
+    /// <summary>
+    /// Ordinal values, increasing delay from None at zero.
+    /// </summary>
+    public enum DramLedSyncDelay
+    {
+        None,
+        Short,
+        Medium,
+        Long,
+    }
+}

@@ -1,0 +1,14 @@
+namespace CyvaVan.Common.Shared.Settings.Led
+{
+    public enum LedStripGroupType : byte
+    {
+        /// <summary>
+        /// None is zero, the default for an unset group type.
+        /// </summary>
+        None,
+        LogoLed,
+        IoLed,
+        CrystalLogoLed,
+        CrystalIoLed,
+    }
+}

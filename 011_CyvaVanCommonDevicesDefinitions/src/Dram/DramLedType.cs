@@ -1,0 +1,22 @@
+namespace CyvaVan.Common.DevicesDefinitions.Dram
+{
+    /// <summary>
+    /// Describes Dram led types
+    /// </summary>
+    public enum DramLedType
+    {
+        /// <summary>
+        /// None is 0 and is the default when no led type is known.
+        /// </summary>
+        None = 0,
+
+        // DIMM with single color led, non-individual, no special led cover
+        SingleColor,
+
+        // DIMM with RGB led, individual for each led, led cover added
+        Rgb,
+
+        // Newer RGB PRO led DIMM
+        RgbPro
+    }
+}
