@@ -14,5 +14,15 @@ namespace CyvaVan.Common.Shared.Settings
         FanModeMax = 0x06,
         FanModeFixedRpm = 0x07,
         FanModeZeroRpm = 0x08,
+        Default = FanModeDefault,
+        Quiet = FanModeQuiet,
+        Balanced = FanModeBalanced,
+        Performance = FanModePerformance,
+        Custom = FanModeCustom,
+        Fixed = FanModeFixed,
+        Max = FanModeMax,
+        FixedRpm = FanModeFixedRpm,
+        MaxSpeed = FanModeMax,
+        Automatic = FanModeDefault,
     }
 }

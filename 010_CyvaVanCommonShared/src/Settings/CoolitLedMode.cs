@@ -12,5 +12,23 @@ namespace CyvaVan.Common.Shared.Settings
         CycleThroughFourColors = 0x02,
 
         TemperatureBased = 0x03,
+
+        ColorShift = 0x04,
+
+        ColorPulse = 0x05,
+
+        Fading = 0x06,
+
+        Integrated = 0x07,
+
+        ExternalTemp1TempNumbers = 0x08,
+
+        ExternalTemp2TempNumbers = 0x09,
+
+        ExternalTemp1ExternalTemp2ExternalTemp3 = 0x0A,
+
+        Static = StaticColor,
+
+        Temperature = TemperatureBased,
     }
 }

@@ -6,7 +6,7 @@ namespace CyvaVan.Common.Shared.Settings
         /// <summary>
         /// Each profile has its own store, keyed by its guid string.
         /// </summary>
-        IKeyValueStore GetProfileStore(string guid);
+        IKeyValueStore GetProfileStore(string guid = null);
 
         void UpdateConfig();
     }

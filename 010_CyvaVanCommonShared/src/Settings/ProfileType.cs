@@ -39,7 +39,9 @@ namespace CyvaVan.Common.Shared.Settings
         /// <summary>
         /// Custom profile where users decide their fan-curves settings
         /// </summary>
-        Custom
+        Custom,
+
+        MyProfile = Custom
     }
 
 }

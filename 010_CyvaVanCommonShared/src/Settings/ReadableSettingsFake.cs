@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CyvaVan.Common.DevicesDefinitions.Common;
+using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Common.Shared.Settings.Led;
 
 namespace CyvaVan.Common.Shared.Settings

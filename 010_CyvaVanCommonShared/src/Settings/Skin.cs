@@ -14,5 +14,13 @@ namespace CyvaVan.Common.Shared.Settings
         PlainDark,
 
         PlainLight,
+
+        Default,
+
+        Light,
+
+        Lime,
+
+        DeepDark,
     }
 }

@@ -10,5 +10,7 @@ namespace CyvaVan.Common.Shared.Settings
         Medium,
 
         Small,
+
+        ExtraSmall,
     }
 }

@@ -18,7 +18,7 @@ namespace CyvaVan.Common.Shared.Utils
 
         public static IEnumerable<T> GetAllValuesEnum<T>()
         {
-            return Enum.GetValues(typeof(T)).Cast<T>();
+            return Enum.GetValues(typeof(T)).Cast<T>().Distinct();
         }
 
         public static void ForEachEnumValue<T>(Action<T> action)

@@ -49,5 +49,21 @@ namespace CyvaVan.Common.Shared.Utils
         /// Values are ordinal; append new types at the end.
         /// </summary>
         CoolingNodeFanPump,
+
+        Kraken,
+
+        Unset,
+
+        Fan = AsetekFan,
+
+        Pump = AsetekPump,
+
+        FAN = AsetekFan,
+
+        PUMP = AsetekPump,
+
+        FanType = AsetekFan,
+
+        PumpType = AsetekPump,
     }
 }

@@ -23,6 +23,8 @@ namespace CyvaVan.Common.DevicesDefinitions.Barbuda
     {
         FanPower = 0,
         FanSpeed = 1,
-        Temperature = 2
+        Temperature = 2,
+        Voltage = 3,
+        Fan = FanSpeed
     }
 }

@@ -8,5 +8,7 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua
         Idle = 0x00,
         Percents = 0x01,
         Error = 0x02,
+        PercentsCompleted = Percents,
+        StatusMessage = Error,
     }
 }

@@ -9,5 +9,7 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua
         VerP00 = 1,
         VerP01 = 2,
         VerP02 = 3,
+        V01WithPortType = VerP01,
+        MismatchedProtocol = VerP01,
     }
 }

@@ -29,5 +29,7 @@ namespace CyvaVan.Common.DevicesDefinitions.Coolit
         /// Led mode (Type int) one of values from enum CoolitLedMode
         /// </summary>
         LedMode,
+
+        BootLoader,
     }
 }

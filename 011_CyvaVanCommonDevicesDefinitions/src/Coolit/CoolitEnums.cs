@@ -14,7 +14,8 @@ namespace CyvaVan.Common.DevicesDefinitions.Coolit
     public enum CoolitFirmwareUpdateProgressType
     {
         Percents = 0,
-        Error = 1
+        Error = 1,
+        Process = Percents
     }
 
     public enum CoolitTemperatureType

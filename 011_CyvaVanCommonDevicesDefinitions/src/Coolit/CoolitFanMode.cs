@@ -44,6 +44,10 @@ namespace CyvaVan.Common.DevicesDefinitions.Coolit
         /// <summary>
         /// Free space value!
         /// </summary>
-        FanModeMax
+        FanModeMax,
+
+        QUIET = Quiet,
+
+        MAX = FanModeMax
     }
 }

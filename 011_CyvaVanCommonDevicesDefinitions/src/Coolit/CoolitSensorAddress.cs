@@ -34,5 +34,9 @@ namespace CyvaVan.Common.DevicesDefinitions.Coolit
         /// Internel temperature sensor 5
         /// </summary>
         Port5 = 0x05,
+
+        External = 0xFF,
+
+        HIC0 = Port0,
     }
 }

@@ -39,5 +39,23 @@ namespace CyvaVan.Common.DevicesDefinitions.Coolit
         /// Led color obtainer
         /// </summary>
         LedColor = 6,
+
+        BootProgress = 7,
+
+        Present = 8,
+
+        PwmChipAddress = 9,
+
+        PwmPort = 10,
+
+        Vendor = 11,
+
+        Fan = FanRpm,
+
+        Speed = FanRpm,
+
+        Pump = PumpRpm,
+
+        LED = Led,
     }
 }

@@ -34,5 +34,15 @@ namespace CyvaVan.Common.DevicesDefinitions.CpuId
         /// Device load in percents, double
         /// </summary>
         Load,
+
+        Power,
+
+        Temp = Temperature,
+
+        TemperatureC = Temperature,
+
+        CpuLoad = Load,
+
+        CpuName = DeviceName,
     }
 }

@@ -34,5 +34,9 @@ namespace CyvaVan.Common.DevicesDefinitions.CpuId
         /// Dynamic memory module default sensors: temperature, load
         /// </summary>
         MemoryModule = 0x0800,
+
+        Undefined = Unsupported,
+
+        GpuDisplayAdapter = DisplayAdapter,
     }
 }

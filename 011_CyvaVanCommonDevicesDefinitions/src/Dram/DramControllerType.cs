@@ -9,6 +9,12 @@ namespace CyvaVan.Common.DevicesDefinitions.Dram
         /// Led is 0, so it is the default controller.
         /// </summary>
         Led = 0,
-        FirmwareUpdate
+        FirmwareUpdate,
+        Software = Led,
+        DDR4 = Led,
+        LedControl = Led,
+        ControllerProtocols = Led,
+        Memory = FirmwareUpdate,
+        Single = FirmwareUpdate
     }
 }

@@ -17,6 +17,32 @@ namespace CyvaVan.Common.DevicesDefinitions.Dram
         Rgb,
 
         // Newer RGB PRO led DIMM
-        RgbPro
+        RgbPro,
+
+        Unknown = None,
+
+        Single = SingleColor,
+
+        SingleLed = SingleColor,
+
+        SINGLE = SingleColor,
+
+        LightingNode = SingleColor,
+
+        RgbLed = Rgb,
+
+        RGB = Rgb,
+
+        LightingNodeRGB = Rgb,
+
+        RgbProLed = RgbPro,
+
+        DramRgbProLed = RgbPro,
+
+        RGB_PRO = RgbPro,
+
+        RGBStrip1 = RgbPro,
+
+        LightingNodeRGBPRO = RgbPro
     }
 }

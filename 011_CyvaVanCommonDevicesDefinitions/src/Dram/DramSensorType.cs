@@ -20,6 +20,26 @@ namespace CyvaVan.Common.DevicesDefinitions.Dram
         UISyncStrobe,
         Led,
         FirmwareProgress,
-        FirmwareError
+        FirmwareError,
+        Color,
+        TemperatureLevel,
+        TemperatureFactor,
+        AmbientTemperatureFactor,
+        Output0,
+        Output1,
+        Output2,
+        Output3,
+        Name = DeviceName,
+        LED_SENSOR_DEVICE_NAME = DeviceName,
+        LED_SENSOR_LIGHTING_WINDOWS_UI_STROBE = UISyncStrobe,
+        ModuleLed = Led,
+        Firmware = FirmwareVersion,
+        DramRgbProAppVersion = FirmwareVersion,
+        Bootloader = BootloaderVersion,
+        DramRgbProBootloaderVersion = BootloaderVersion,
+        FirmwareLoadingProcess = FirmwareProgress,
+        FwUpdateProgress = FirmwareProgress,
+        FirmwareUpdateError = FirmwareError,
+        FwUpdateFailed = FirmwareError
     }
 }

@@ -10,6 +10,8 @@ namespace CyvaVan.Common.DevicesDefinitions.Dram
         RasToCasDelay,
         RasPrecharge,
         CycleTime,
-        CommandRate
+        CommandRate,
+        Frequency = DramFrequency,
+        Tras = CycleTime
     }
 }

@@ -19,5 +19,13 @@ namespace CyvaVan.Common.DevicesDefinitions.PowerSupplyUnit
         /// Fan power (double)
         /// </summary>
         FanPower,
+
+        B = FanMode,
+
+        C = FanPower,
+
+        OCPSource = OCPMode,
+
+        CombinedOCPEnable = OCPMode,
     }
 }

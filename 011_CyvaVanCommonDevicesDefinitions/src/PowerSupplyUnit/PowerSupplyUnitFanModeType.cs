@@ -8,6 +8,8 @@ namespace CyvaVan.Common.DevicesDefinitions.PowerSupplyUnit
         Default = 0,
         Fixed,
         Custom,
-        Max
+        Max,
+        Manual = Fixed,
+        FullSpeed = Max
     }
 }

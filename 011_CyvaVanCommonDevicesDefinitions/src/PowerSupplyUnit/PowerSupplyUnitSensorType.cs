@@ -78,6 +78,30 @@ namespace CyvaVan.Common.DevicesDefinitions.PowerSupplyUnit
         /// <summary>
         /// Output power
         /// </summary>
-        OutputPower
+        OutputPower,
+
+        Temp2,
+
+        CommandVoltage,
+
+        Firmware,
+
+        FirmwareDateCode,
+
+        HotSpotTemperature,
+
+        Ambient,
+
+        FanMode,
+
+        Temp1 = Temperature,
+
+        Current = OutputCurrent,
+
+        Voltage = OutputVoltage,
+
+        Power = PowerOutTotal,
+
+        Vendor = ManufacturersID
     }
 }

@@ -37,5 +37,9 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices
         /// Protocol version P04: SpecOmega, HID
         /// </summary>
         VerP04 = 5,
+
+        PWM = VerP03,
+
+        RGB12V = VerP04,
     }
 }

@@ -11,5 +11,9 @@ namespace CyvaVan.Common.DevicesDefinitions.Robbins
         FanRpm = 0,
         Current,
         DeviceName,
+        Brightness,
+        Color,
+        ColorToSet,
+        Fan = FanRpm,
     }
 }

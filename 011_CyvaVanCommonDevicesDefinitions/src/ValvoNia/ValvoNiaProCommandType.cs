@@ -26,5 +26,39 @@ namespace CyvaVan.Common.DevicesDefinitions.ValvoNia
         StoreInEEPROM = 15,
 
         DirectLight = 16,
+
+        StorageMode = 17,
+
+        FanMode = PumpMode,
+
+        SafetyProfile = FanSafetyProfile,
+
+        TemperatureChart = FanCustomCurve,
+
+        FanSpeedControlRPM = FanFixedRpm,
+
+        FanSpeedControlPWM = FanFixedPwm,
+
+        FanZeroRPM = FanZeroRpm,
+
+        LedColorShift = LedColorSettings,
+
+        LedBreathing = LedSpeedSettings,
+
+        LedTemperature = LedTempModeSettings,
+
+        SetLedColorShift = LedSetColorShift,
+
+        SetLedStrobe = LedSetStrobe,
+
+        SetLedBreathing = LedSetBreathing,
+
+        SetLedTestMode = LedSetTempMode,
+
+        StartFirmwareUpdate = EnterBootloaderMode,
+
+        Store = StoreInEEPROM,
+
+        DirectLightControl = DirectLight,
     }
 }

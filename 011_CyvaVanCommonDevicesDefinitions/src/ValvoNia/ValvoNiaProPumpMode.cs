@@ -8,5 +8,6 @@ namespace CyvaVan.Common.DevicesDefinitions.ValvoNia
         Quiet = 0,
         Balanced = 1,
         Performance = 2,
+        FixedSpeed = 3,
     }
 }

@@ -15,5 +15,12 @@ namespace CyvaVan.Common.DevicesDefinitions.ValvoNia
         Led,
         LedColor,
         FirmwareUpdate,
+        Name = DeviceName,
+        FanSpeed = FanRpm,
+        FanDutyCycle = FanPwm,
+        PumpSpeed = PumpRpm,
+        LightingMode = Led,
+        LightingColor = LedColor,
+        StartFirmwareUpdate = FirmwareUpdate,
     }
 }

@@ -8,5 +8,6 @@ namespace CyvaVan.Common.DevicesDefinitions.ValvoNia
         Slow = 0,
         Medium = 1,
         Fast = 2,
+        Normal = Medium,
     }
 }

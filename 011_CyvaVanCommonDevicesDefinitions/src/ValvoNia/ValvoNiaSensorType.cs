@@ -34,5 +34,19 @@ namespace CyvaVan.Common.DevicesDefinitions.ValvoNia
         /// Led color, method for this sensor returns device specific structure with bytes for device leds colors
         /// </summary>
         LedColor,
+
+        Temp1 = Temperature,
+
+        Fan = FanRpm,
+
+        FanSpeed = FanRpm,
+
+        Pump = PumpRpm,
+
+        PumpSpeed = PumpRpm,
+
+        Version = FirmwareVersion,
+
+        StateLed = LedColor,
     }
 }

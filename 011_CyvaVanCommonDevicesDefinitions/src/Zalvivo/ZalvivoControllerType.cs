@@ -28,6 +28,18 @@ namespace CyvaVan.Common.DevicesDefinitions.Zalvivo
         /// <summary>
         /// OCP Mode, Controller returns and sets ZalvivoOCPMode Value
         /// </summary>
-        OCPMode = 4
+        OCPMode = 4,
+
+        A = FanMode,
+
+        B = FanPower,
+
+        Output12VOne = Output12VOverCurrentPotectionEnabled,
+
+        OCPEnabledBit = Output12VOverCurrentPotectionEnabled,
+
+        Output12VTwo = Output12VOverCurrentLimit,
+
+        OCPValueBits = Output12VOverCurrentLimit
     }
 }

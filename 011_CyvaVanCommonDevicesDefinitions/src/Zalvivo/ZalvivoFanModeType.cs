@@ -25,5 +25,9 @@ namespace CyvaVan.Common.DevicesDefinitions.Zalvivo
         /// Full fan speed, 100%
         /// </summary>
         Max,
+
+        Manual = Fixed,
+
+        FullSpeed = Max,
     }
 }

@@ -103,6 +103,42 @@ namespace CyvaVan.Common.DevicesDefinitions.Zalvivo
         /// <summary>
         /// Flag for singlerail support, Controllers method returns bool, actual value
         /// </summary>
-        SingleRailCompatible
+        SingleRailCompatible,
+
+        TemperatureA,
+
+        TemperatureAmbient,
+
+        TemperatureExternal1,
+
+        TemperatureExternal2,
+
+        TemperatureExternal3,
+
+        Fan1SpeedTarget,
+
+        Fan2SpeedTarget,
+
+        Fan2Speed,
+
+        AmbientLightSensor,
+
+        Temp1Channel,
+
+        PSU = DeviceModel,
+
+        Unknown = DeviceModel,
+
+        Name = DeviceModel,
+
+        TemperatureT = Temperature,
+
+        Fan1Speed = FanSpeed,
+
+        InputVoltage = VoltageIn,
+
+        OutputVoltage = VoltageOut,
+
+        OutputCurrent = CurrentOut
     }
 }

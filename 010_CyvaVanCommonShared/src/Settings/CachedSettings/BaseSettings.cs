@@ -7,7 +7,6 @@ using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.Extensions;
 using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Common.Shared.Settings.Synchronization;
-using CyvaVan.Common.Shared.Settings.RevisedWrappers;
 using CyvaVan.Common.Shared.Utils;
 
 namespace CyvaVan.Common.Shared.Settings.CachedSettings

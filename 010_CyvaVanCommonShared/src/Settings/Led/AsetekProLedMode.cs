@@ -10,6 +10,9 @@ namespace CyvaVan.Common.Shared.Settings.Led
         ColorPulse,
         ColorShift,
         Rainbow,
-        Temperature
+        Temperature,
+        Constant = Static,
+        Pulse = ColorPulse,
+        TemperatureControlled = Temperature
     }
 }

@@ -6,6 +6,11 @@ namespace CyvaVan.Common.Shared.Settings.Led
     public enum DramLedMode : byte
     {
         Static = 0x00,
-        Default = 0x01
+        Default = 0x01,
+        Brightness = Static,
+        Normal = Static,
+        Off = Static,
+        Pulse = Default,
+        PlateauSlope = Default
     }
 }

@@ -9,5 +9,17 @@ namespace CyvaVan.Common.Shared.Settings.Led
         ColorPulse = 0x01,
         ColorShift = 0x02,
         Rainbow = 0x03,
+        Pulse = ColorPulse,
+        Blink = ColorPulse,
+        AlternatingColor = ColorPulse,
+        Cycle = ColorShift,
+        Breathing = ColorShift,
+        ColorFaderSlow = ColorShift,
+        Flash = Rainbow,
+        ColorCycle = Rainbow,
+        RainbowWave = Rainbow,
+        RainbowMorph = Rainbow,
+        Wave = Rainbow,
+        ColorFader = Rainbow,
     }
 }

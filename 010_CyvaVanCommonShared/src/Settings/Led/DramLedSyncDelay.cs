@@ -9,5 +9,11 @@ namespace CyvaVan.Common.Shared.Settings.Led
         Short,
         Medium,
         Long,
+        Off = None,
+        NO_DELAY = None,
+        TurnOnImmediately = None,
+        SHORT = Short,
+        MEDIUM = Medium,
+        LONG = Long,
     }
 }

@@ -24,6 +24,8 @@ namespace CyvaVan.Common.Shared.Settings.Led
         AdvancedRipple = 15,
         AdvancedWave = 16,
         Recorded = 17,
-        Direct = 18
+        Direct = 18,
+        AnimationNone = Static,
+        ADVANCED_ANIMATION = Static
     }
 }

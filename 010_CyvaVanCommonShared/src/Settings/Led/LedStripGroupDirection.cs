@@ -10,5 +10,15 @@ namespace CyvaVan.Common.Shared.Settings.Led
 
         Left = 0x02,
         Right,
+
+        Clockwise = Forward,
+
+        CounterClockwise = Backward,
+
+        BottomToTop = Forward,
+
+        ToLeft = Left,
+
+        ToRight = Right,
     }
 }

@@ -8,5 +8,6 @@ namespace CyvaVan.Common.Shared.Settings.Led
         Fast = 0x00,
         Middle,
         Slow,
+        Medium = Middle,
     }
 }

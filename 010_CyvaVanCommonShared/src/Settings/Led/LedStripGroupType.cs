@@ -10,5 +10,8 @@ namespace CyvaVan.Common.Shared.Settings.Led
         IoLed,
         CrystalLogoLed,
         CrystalIoLed,
+        NonGroup,
+        Iqinity1Side,
+        Iqinity2Side,
     }
 }

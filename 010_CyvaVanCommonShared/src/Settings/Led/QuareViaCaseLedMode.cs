@@ -18,6 +18,10 @@ namespace CyvaVan.Common.Shared.Settings.Led
         /// <summary>
         ///     Breathing
         /// </summary>
-        Breathing = 0x01
+        Breathing = 0x01,
+
+        Single = Static,
+
+        Animation = Breathing
     }
 }

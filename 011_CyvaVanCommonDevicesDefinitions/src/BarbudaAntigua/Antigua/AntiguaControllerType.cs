@@ -7,5 +7,6 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua
     {
         StartFirmwareUpdate = 0x00,
         Led = 0x01,
+        DeviceCommand = StartFirmwareUpdate,
     }
 }

@@ -7,5 +7,7 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua
     {
         Index0 = 0x00,
         Index1 = 0x01,
+        Port1 = Index0,
+        Port2 = Index1,
     }
 }

@@ -10,5 +10,9 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua
         BootloaderVersion = 0x02,
         Protocol = 0x03,
         LedColor = 0x04,
+        Led = LedStrip,
+        Version = FirmwareVersion,
+        SENSOR_TYPE_BOOTLOADER_VERSION = BootloaderVersion,
+        Temperature = LedColor,
     }
 }

@@ -10,5 +10,12 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda
         PresetFanSpeedTemp = 0x02,
         StartFirmwareUpdate = 0x03,
         Led = 0x04,
+        Percent = FanPower,
+        FixedDutyType = FanPower,
+        Rpm = FanSpeed,
+        FixedSpeedType = FanSpeed,
+        Preset = PresetFanSpeedTemp,
+        DynamicProfileType = PresetFanSpeedTemp,
+        Bootloader = StartFirmwareUpdate,
     }
 }

@@ -8,5 +8,7 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda
         Index3 = 0x03,
         Index4 = 0x04,
         Index5 = 0x05,
+        Fan1 = 0x06,
+        Fun1 = Fan1,
     }
 }

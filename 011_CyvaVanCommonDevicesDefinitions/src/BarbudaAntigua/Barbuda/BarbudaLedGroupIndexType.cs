@@ -11,5 +11,6 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda
         Index3 = 0x03,
         Index4 = 0x04,
         Index5 = 0x05,
+        Group1 = Index0,
     }
 }

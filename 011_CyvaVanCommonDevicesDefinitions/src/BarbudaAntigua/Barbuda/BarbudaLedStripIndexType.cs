@@ -7,5 +7,8 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda
     {
         Index0 = 0x00,
         Index1 = 0x01,
+        LedStrip_DIMM0 = 0x02,
+        First = Index0,
+        Second = Index1,
     }
 }

@@ -11,5 +11,6 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda
         Index2 = 0x02,
         Index3 = 0x03,
         External = 0xFF,
+        Temp1 = 0x04,
     }
 }

@@ -17,6 +17,7 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
         FanSpeed = 0x04,
         PresetFanSpeedTemp = 0x05,
         HardwareMode = 0x06,
-        FanDetectionType = 0x07
+        FanDetectionType = 0x07,
+        ControllerProtocolRGB = Led
     }
 }

@@ -35,5 +35,9 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
         /// Index for fan five in multi fan devices
         /// </summary>
         Index5 = 0x05,
+
+        All = 0xFE,
+
+        FAN0 = Index0,
     }
 }

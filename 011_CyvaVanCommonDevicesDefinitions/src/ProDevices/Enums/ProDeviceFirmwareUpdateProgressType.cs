@@ -8,6 +8,8 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
     {
         Idle = 0,
         Percents = 1,
-        Error = 2
+        Error = 2,
+        Progress = Percents,
+        Message = Error
     }
 }

@@ -21,6 +21,10 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
         /// <summary>
         /// Default mode, allow panel frame box have any colours
         /// </summary>
-        Direct = 2
+        Direct = 2,
+
+        Fixed = 3,
+
+        None = Off
     }
 }

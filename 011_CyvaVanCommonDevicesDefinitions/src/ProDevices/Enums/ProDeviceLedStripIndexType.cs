@@ -7,6 +7,7 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
     public enum ProDeviceLedStripIndexType : Byte
     {
         Index0 = 0x00,
-        Index1 = 0x01
+        Index1 = 0x01,
+        LEDSTRIP0 = Index0
     }
 }

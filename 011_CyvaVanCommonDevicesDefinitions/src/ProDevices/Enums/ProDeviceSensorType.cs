@@ -19,6 +19,13 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
         Voltage = 6,
         FanPower = 7,
         FanSpeed = 8,
-        FansState = 9
+        FansState = 9,
+        FanCurrent = 10,
+        BootLoaderVersion = BootloaderVersion,
+        ConnectedDeviceProtocol = Protocol,
+        Led = LedStrip,
+        LEDSTRIP = LedStrip,
+        AllLedsCustomSetting = LedColor,
+        FanRPM = FanSpeed
     }
 }

@@ -11,5 +11,7 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
         /// 0xFF is the highest byte value, which keeps External apart from indexes 0 to 3.
         /// </summary>
         External = 0xFF,
+        All = 0xFE,
+        TEMP0 = Index0,
     }
 }

@@ -9,5 +9,7 @@ namespace CyvaVan.Common.DevicesDefinitions.ProDevices.Enums
         Voltage12V = 0x00,
         Voltage5V = 0x01,
         Voltage3V = 0x02,
+        UNKNOWN = 0xFF,
+        Index2 = Voltage3V,
     }
 }
