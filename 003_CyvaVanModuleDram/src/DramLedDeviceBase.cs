@@ -164,7 +164,7 @@ namespace CyvaVan.Module.Dram
             return false;
         }
 
-        protected bool WriteSMBus(byte[] mixedData)
+        protected bool WriteSMBus(params byte[] mixedData)
         {
             if (CPUIDSDK.Sdk is not null)
             {

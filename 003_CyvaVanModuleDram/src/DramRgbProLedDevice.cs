@@ -11,7 +11,6 @@ using CyvaVan.Common.Shared.DataSerialization.Dram;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.Led;
-using CyvaVan.Common.Shared.Settings.Management;
 using CyvaVan.Module.Common;
 using CyvaVan.Module.Dram.RgbPro;
 

@@ -6,6 +6,7 @@ namespace CyvaVan.Module.Dram
         /// The byte value is sent to the controller, so it must not change.
         /// </summary>
         Bootloader = 0,
-        Application = 1
+        Application = 1,
+        Undefined = 0xFF
     }
 }

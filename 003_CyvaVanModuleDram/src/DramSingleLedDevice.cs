@@ -1,11 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.Dram;
-using CyvaVan.Common.DevicesDefinitions.I2C;
 using CyvaVan.Common.Shared;
 using CyvaVan.Common.Shared.Communication;
-using CyvaVan.Common.Shared.ElmetecGroup;
-using CyvaVan.Common.Shared.DataContainers.Color;
 using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;

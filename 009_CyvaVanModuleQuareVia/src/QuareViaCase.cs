@@ -39,11 +39,11 @@ namespace CyvaVan.Module.QuareVia
             switch (this.registryLedType)
             {
                 case QuareViaRegistryLedType.Single:
-                    visitor.Visit(dataFactory.CreateData(string.Empty, QuareViaCaseSensorType.SingleLed));
+                    visitor.Visit(new[] { dataFactory.CreateData(string.Empty, QuareViaCaseSensorType.SingleLed) });
                     break;
 
                 case QuareViaRegistryLedType.Rgb:
-                    visitor.Visit(dataFactory.CreateData(string.Empty, QuareViaCaseSensorType.RGB));
+                    visitor.Visit(new[] { dataFactory.CreateData(string.Empty, QuareViaCaseSensorType.RGB) });
                     break;
             }
         }
@@ -141,7 +141,7 @@ namespace CyvaVan.Module.QuareVia
 
         private MbApiMotherboard GetMotherboard()
         {
-            return this.motherboardType;
+            return (MbApiMotherboard)this.motherboardType;
         }
 
         private class QuareViaCaseSettings

@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
+using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Common.Shared.Utils;
 
 namespace CyvaVan.Module.QuareVia
@@ -31,7 +32,7 @@ namespace CyvaVan.Module.QuareVia
         /// <summary>
         /// Has no effect on single-colour cases.
         /// </summary>
-        public Task SetAllLeds(RgbColor color)
+        public Task SetAllLeds(IReadableSettings settings, RgbColor color)
         {
             this.quareViaCase.SetAllLeds(color);
 

@@ -5,12 +5,12 @@ using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.Dram;
 using CyvaVan.Common.Shared;
 using CyvaVan.Common.Shared.Communication;
-using CyvaVan.Common.Shared.ElmetecGroup;
 using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Dram;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
+using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Common.Shared.Utils;
 
 namespace CyvaVan.Module.Dram.Mocks

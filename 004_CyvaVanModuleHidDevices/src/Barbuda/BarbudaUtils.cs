@@ -5,6 +5,11 @@ namespace CyvaVan.Module.HidDevices.Barbuda
 {
     public static class BarbudaUtils
     {
+        public static string GetBarbudaSensorName(BarbudaSensorType sensorType, BarbudaFanIndexType fanIndex, BarbudaTempIndexType tempIndex, BarbudaVoltageIndexType voltageIndex, BarbudaLedStripIndexType ledIndex, BarbudaLedGroupIndexType ledGroupIndex)
+        {
+            return GetBarbudaSensorName(sensorType, fanIndex, tempIndex, voltageIndex, ledIndex, (byte)ledGroupIndex);
+        }
+
         public static string GetBarbudaSensorName(BarbudaSensorType sensorType, BarbudaFanIndexType fanIndex = BarbudaFanIndexType.Fan1, BarbudaTempIndexType tempIndex = BarbudaTempIndexType.Temp1, BarbudaVoltageIndexType voltageIndex = BarbudaVoltageIndexType.V3_3, BarbudaLedStripIndexType ledIndex = BarbudaLedStripIndexType.First, byte ledGroupIndex = 0)
         {
             string sensorName = string.Empty;
@@ -12,6 +17,8 @@ namespace CyvaVan.Module.HidDevices.Barbuda
             switch (sensorType)
             {
                 case BarbudaSensorType.FirmwareVersion:
+                case BarbudaSensorType.BootloaderVersion:
+                case BarbudaSensorType.Protocol:
                     // Device data sensors take no label, so the index arguments are ignored.
                     return string.Empty; // no labels required for device data sensors
                 case BarbudaSensorType.IgnoreDeviceConfig:

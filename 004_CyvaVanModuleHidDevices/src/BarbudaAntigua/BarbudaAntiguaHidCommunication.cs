@@ -1,3 +1,4 @@
+using CyvaVan.Common.Shared.Communication;
 using HumanInterfaceDevice;
 using System;
 

@@ -36,6 +36,9 @@ namespace CyvaVan.Module.HidDevices.BarbudaAntigua
         /// </summary>
         [Description("Supplied command argument has invalid value")]
         STATUS_INVALID_ARGUMENT = 0x12,
+
+        SUCCESS = STATUS_OK,
+        Success = STATUS_OK,
     }
 
     /// <summary>

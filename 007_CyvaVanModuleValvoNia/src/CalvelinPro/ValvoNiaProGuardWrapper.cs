@@ -1,4 +1,5 @@
 using System;
+using CyvaVan.Module.ValvoNia.AsetekPro;
 
 namespace CyvaVan.Module.ValvoNia.CalvelinPro
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.ProDevices;
 using CyvaVan.Common.DevicesDefinitions.ProDevices.Enums;

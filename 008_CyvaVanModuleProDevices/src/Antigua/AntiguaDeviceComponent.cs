@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.ProDevices;
 using CyvaVan.Common.DevicesDefinitions.ProDevices.Enums;
@@ -162,7 +163,7 @@ namespace CyvaVan.Module.ProDevices.Antigua
       var path = ByteDataDeserializer.ConvertStringFromBytes(data.Data);
       // Progress integers and text messages are both passed to the visitor as data tagged with the
       // bootloader instance.
-      bootloader.RunFirmwareUpdate(path, p => visitor.Visit(factory.CreateData<int>(p, ProDeviceFirmwareUpdateProgressType.Progress)), s => visitor.Visit(factory.CreateData<string>(s, ProDeviceFirmwareUpdateProgressType.Message)));
+      bootloader.RunFirmwareUpdate(path, p => visitor.Visit(factory.CreateData(p, ProDeviceFirmwareUpdateProgressType.Progress)), s => visitor.Visit(factory.CreateData(s, ProDeviceFirmwareUpdateProgressType.Message)));
     }
 
     #endregion

@@ -80,7 +80,7 @@ namespace CyvaVan.Module.ProDevices.Common
     private void UpdateDevices()
     {
       //Enumerate Devices
-      var allDevices = loader.GetDevices(Vid, DevicePid).Where(d => DevicesSharingService.Instance.IsAllowedToEnumerate(DevicePid) && (updateIgnoreTimeout == null || updateIgnoreTimeout.CanBeUsed(d.DevicePath))).ToList();
+      var allDevices = loader.GetDevices(Vid, DevicePid).Where(d => DevicesSharingService.Instance.IsAllowedToEnumerate(DevicePid.ToString("x4")) && (updateIgnoreTimeout == null || updateIgnoreTimeout.CanBeUsed(d.DevicePath))).ToList();
       var initDevices = allDevices.Where(ad => !devices.ContainsKey(ad.DevicePath)).ToList();
       // Compared by path, so a device that shows up under a new path is created again.
       var removeDevices = devices.Where(d => !allDevices.Any(ad => ad.DevicePath == d.Key)).ToList();
@@ -121,7 +121,7 @@ namespace CyvaVan.Module.ProDevices.Common
 
     public IEnumerable<HidDevice> EnumerateBootloaders()
     {
-      return loader.GetDevices(Vid, BootloaderPid).Where(d => DevicesSharingService.Instance.IsAllowedToEnumerate(BootloaderPid) && (updateIgnoreTimeout == null || updateIgnoreTimeout.CanBeUsed(d.DevicePath))).ToList();
+      return loader.GetDevices(Vid, BootloaderPid).Where(d => DevicesSharingService.Instance.IsAllowedToEnumerate(BootloaderPid.ToString("x4")) && (updateIgnoreTimeout == null || updateIgnoreTimeout.CanBeUsed(d.DevicePath))).ToList();
     }
 
     public TDevice GetDevice(string serial)

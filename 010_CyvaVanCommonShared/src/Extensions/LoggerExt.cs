@@ -17,5 +17,13 @@ namespace CyvaVan.Common.Shared.Extensions
         {
             return new LoggerAdapter(LogManager.GetLogger(typeof(T).FullName));
         }
+
+        /// <summary>
+        /// A logger of the given name, for callers that know a name rather than a type.
+        /// </summary>
+        public static ILog CreateLoggerByName(this object source, string name)
+        {
+            return new LoggerAdapter(LogManager.GetLogger(name));
+        }
     }
 }

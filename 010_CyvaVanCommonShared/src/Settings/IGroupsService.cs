@@ -24,5 +24,12 @@ namespace CyvaVan.Common.Shared.Settings
         /// Returns temperature sensors that belong to the given device.
         /// </summary>
         IEnumerable<SensorInstance> GetTempSensorsForParent(DeviceInstance device);
+
+        /// <summary>
+        /// The latest CPU and GPU temperatures the groups hold, for fans that follow both.
+        /// </summary>
+        double GetCpuTemp();
+
+        double GetGpuTemp();
     }
 }

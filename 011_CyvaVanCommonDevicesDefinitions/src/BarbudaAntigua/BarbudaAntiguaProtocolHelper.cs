@@ -11,7 +11,7 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua
         /// Exact, case-sensitive match; null, empty or unrecognised strings all fall back to
         /// VerP00, never Unknown.
         /// </summary>
-        public static BarbudaAntiguaProtocol GetProtocol(string protocol)
+        public static BarbudaAntiguaProtocol GetProtocol(this string protocol)
         {
             switch (protocol)
             {

@@ -11,7 +11,6 @@ using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Antigua;
 using CyvaVan.Common.Shared.DevicesData;
-using CyvaVan.Common.Shared.Logging;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Common.Shared.Utils;
@@ -77,7 +76,7 @@ namespace CyvaVan.Module.HidDevices.Antigua.Device
 			return CyvaVan.Common.Shared.Utils.CompletedTask.Empty;
 		}
 
-		public void SetAllLeds(ISettingsShared settings, RgbColor color)
+		public void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color)
 		{
 			this.SetAllLeds(settings, color, AntiguaLedStripIndexType.Port1);
 			this.SetAllLeds(settings, color, AntiguaLedStripIndexType.Port2);
@@ -122,7 +121,7 @@ namespace CyvaVan.Module.HidDevices.Antigua.Device
 			this.hidCommunicationHandler.Dispose();
 		}
 
-		private void SetAllLeds(ISettingsShared settings, RgbColor color, AntiguaLedStripIndexType ledIndex)
+		private void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color, AntiguaLedStripIndexType ledIndex)
 		{
 			SensorInstance sensorInstance = new SensorInstance(this.InstanceKey, Antigua.Device.AntiguaUtils.GetAntiguaSensorName(AntiguaSensorType.Led, ledIndex));
 			var ledStripGeneralSettings = settings.GetLedStripGeneralSettings(sensorInstance, true);

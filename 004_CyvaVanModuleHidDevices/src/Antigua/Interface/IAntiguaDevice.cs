@@ -21,7 +21,7 @@ namespace CyvaVan.Module.HidDevices.Antigua.Interface
 
 		void ProcessControlData(DeviceCommunicationData data);
 
-		void SetAllLeds(ISettingsShared settings, RgbColor color);
+		void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color);
 
 		void UpdateExternalTemperature(IGroupsService groupsService);
 	}

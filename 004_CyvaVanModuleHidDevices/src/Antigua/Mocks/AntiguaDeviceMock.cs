@@ -39,7 +39,7 @@ namespace CyvaVan.Module.HidDevices.Antigua.Mocks {
 
         public void SetAllFans100Percents() { }
 
-        public void SetAllLeds(ISettingsShared settings, RgbColor color) { }
+        public void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color) { }
 
         public void Dispose() { }
 

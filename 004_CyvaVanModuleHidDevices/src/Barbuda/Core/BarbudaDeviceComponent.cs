@@ -18,7 +18,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Core
     /// Reaches every Barbuda device by index, opening each one for a single operation and disposing
     /// it right after.
     /// </summary>
-    internal class BarbudaDeviceComponent : IDeviceComponent
+    internal class BarbudaDeviceComponent : IHidDevicesFamily
     {
         private readonly IBarbudaDevicesEnumerator devicesEnumerator;
         /// <summary>
@@ -125,7 +125,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Core
             }
         }
 
-        public void SetAllLeds(ISettingsShared settings, RgbColor color)
+        public void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color)
         {
             for (int deviceIndex = 0; deviceIndex < devicesEnumerator.DevicesCount; deviceIndex++)
             {

@@ -12,6 +12,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Definitions
 		[Description("3-pin fan is connected")]
 		FAN_STATE_3PIN,
 		[Description("4-pin fan is connected")]
-		FAN_STATE_4PIN
+		FAN_STATE_4PIN,
+		FAN_STATE_NOT_AVAILABLE = FAN_STATE_UNAVAILABLE
 	}
 }

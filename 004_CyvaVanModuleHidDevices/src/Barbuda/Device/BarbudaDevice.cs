@@ -114,7 +114,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Device
             }
         }
 
-        public void SetAllLeds(ISettingsShared settings, RgbColor color)
+        public void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color)
         {
             this.SetAllLeds(settings, color, BarbudaLedStripIndexType.First);
             this.SetAllLeds(settings, color, BarbudaLedStripIndexType.Second);
@@ -191,7 +191,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Device
             this.hidCommunicationHandler.Dispose();
         }
 
-        private void SetAllLeds(ISettingsShared settings, RgbColor color, BarbudaLedStripIndexType ledIndex)
+        private void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color, BarbudaLedStripIndexType ledIndex)
         {
             var stripId = new SensorInstance(
                 this.LedInstanceKey,

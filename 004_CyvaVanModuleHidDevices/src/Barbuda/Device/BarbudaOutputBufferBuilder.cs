@@ -4,7 +4,7 @@ using CyvaVan.Module.HidDevices.Antigua.Definitions.Led;
 namespace CyvaVan.Module.HidDevices.Barbuda.Device
 {
     using System;
-    using Common.DevicesDefinitions;
+    using CyvaVan.Common.DevicesDefinitions;
     using HidDevices.Barbuda.Definitions;
     using HidDevices.BarbudaAntigua;
 

@@ -27,7 +27,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Interface
 
         void SetAllFans100Percents();
 
-        void SetAllLeds(ISettingsShared settings, RgbColor color);
+        void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color);
 
         void UpdateExternalTemperature(IGroupsService groupsService);
     }

@@ -63,7 +63,7 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Mocks
         {
         }
 
-        public void SetAllLeds(ISettingsShared settings, RgbColor color)
+        public void SetAllLeds(CyvaVan.Common.Shared.Settings.CachedSettings.IReadableSettings settings, RgbColor color)
         {
         }
 

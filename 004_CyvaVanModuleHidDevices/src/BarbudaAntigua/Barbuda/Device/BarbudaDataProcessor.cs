@@ -193,7 +193,7 @@ namespace CyvaVan.Module.HidDevices.BarbudaAntigua.Barbuda.Device
             return ReadVerifyInputBufferData().GetLedStripMask();
         }
 
-        public void WriteLedColorValue(BarbudaLedStripIndexType stripIndex, byte ledIndex, Common.Shared.Settings.RgbColor color)
+        public void WriteLedColorValue(BarbudaLedStripIndexType stripIndex, byte ledIndex, CyvaVan.Common.Shared.Settings.RgbColor color)
         {
             // Unpacks the colour into its three byte channels and sends it as one RGB write for
             // the given LED.

@@ -1,0 +1,7 @@
+namespace CyvaVan.Module.HidDevices.Core
+{
+    public interface IResponseParser
+    {
+        object Parse(byte[] rawData);
+    }
+}

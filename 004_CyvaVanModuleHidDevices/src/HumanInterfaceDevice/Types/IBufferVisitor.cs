@@ -1,0 +1,7 @@
+namespace HumanInterfaceDevice.Types
+{
+    public interface IBufferVisitor
+    {
+        void Visit(byte[] buffer);
+    }
+}
