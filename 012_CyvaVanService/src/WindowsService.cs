@@ -5,6 +5,7 @@ using Owin;
 using System;
 using System.ComponentModel;
 using System.ServiceProcess;
+using System.Threading.Tasks;
 using CyvaVan.Service.Common.Interfaces;
 using CyvaVan.Service.Service;
 using CyvaVan.Common.Shared.Communication;
@@ -17,6 +18,7 @@ namespace CyvaVan.Service
         private IContainer components;
         private IDisposable app;
         private IDevicesMonitor monitor;
+        private IDisposable shutdownSubscription;
 
         /// <summary>
         /// The CPUID library is initialized first, before anything else in the service can use it.
@@ -73,6 +75,13 @@ namespace CyvaVan.Service
 
         protected override void OnStop()
         {
+            // A shut-down request has stopped the service already.
+            if (app == null)
+            {
+                return;
+            }
+
+            shutdownSubscription.Dispose();
             // The monitor is stopped before applying the preset so polling does not overwrite it,
             // then the web host is closed.
             monitor.Stop();
@@ -103,6 +112,10 @@ namespace CyvaVan.Service
 
             monitor = GlobalHost.DependencyResolver.Resolve<IDevicesMonitor>();
             monitor.Start();
+
+            // Stopped off the hub call that asks for it, so the call is answered first.
+            shutdownSubscription = GlobalHost.DependencyResolver.Resolve<ICommunicationProvider>().ShutdownServiceEvent
+                .Subscribe(arg => Task.Run(() => DoStopService(arg)));
 
             Console.WriteLine("Server running on {0}", startup.Url);
         }

@@ -19,6 +19,7 @@ using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Devices.Zalvivo;
 using CyvaVan.Module.ValvoNia;
+using CyvaVan.Module.CpuId;
 using CyvaVan.Module.Dram;
 using CyvaVan.Module.HidDevices;
 using CyvaVan.Module.ProDevices;
@@ -27,6 +28,9 @@ using CyvaVan.Service.Common.Components;
 using CyvaVan.Service.Common.Interfaces;
 using CyvaVan.Service.Common.Services;
 using CyvaVan.Service.Common.Utils;
+using CyvaVan.Service.Notifications;
+using CyvaVan.Service.Service;
+using CyvaVan.Service.Utils;
 
 namespace CyvaVan.Service.Common.Core
 {
@@ -157,7 +161,7 @@ namespace CyvaVan.Service.Common.Core
 		{
 			foreach (IControlFansComponent fanControl in this.controlComponents.OfType<IControlFansComponent>())
 			{
-				await this.RunTask(() => fanControl.SetSpeed100Percents(), this.GetProcessingTaskScheduler(fanControl));
+				await this.RunTask(() => fanControl.SetAllFans100Percents(), this.GetProcessingTaskScheduler(fanControl));
 			}
 		}
 
@@ -173,7 +177,7 @@ namespace CyvaVan.Service.Common.Core
 		{
 			foreach (IRestoreControlFansComponent fanControl in this.controlComponents.OfType<IRestoreControlFansComponent>())
 			{
-				await this.RunTask(() => fanControl.RestoreDefaultSpeedFromAlert(), this.GetProcessingTaskScheduler(fanControl));
+				await this.RunTask(() => fanControl.RestoreAllFansFromAlert(), this.GetProcessingTaskScheduler(fanControl));
 			}
 		}
 

@@ -100,5 +100,23 @@ namespace CyvaVan.Service.Common.Services
         {
             return groupTemperatures.Keys.Where(k => k.ParentDevice == device);
         }
+
+        /// <summary>
+        /// The lowest named CPU package's temperature, -1 while none is known.
+        /// </summary>
+        public double GetCpuTemp()
+        {
+            var package = groupTemperatures.Where(t => t.Key.ParentDevice.DeviceTypeInfo.Pid == "cpuid" && t.Key.OriginalName.StartsWith("Package")).OrderBy(t => t.Key.OriginalName).ToList();
+            return package.Count > 0 ? package[0].Value : -1;
+        }
+
+        /// <summary>
+        /// The hottest display adapter sensor's temperature, -1 while none is known.
+        /// </summary>
+        public double GetGpuTemp()
+        {
+            var adapters = groupTemperatures.Where(t => t.Key.ParentDevice.DeviceTypeInfo.Pid == "display").Select(t => t.Value).ToList();
+            return adapters.Count > 0 ? adapters.Max() : -1;
+        }
     }
 }

@@ -33,5 +33,15 @@ namespace CyvaVan.Service.Common.Services
         public IEnumerable<SensorInstance> GetTempSensorsForParent(DeviceInstance device) { yield break; }
 
         public void SetOrUpdateGroupTemperature(SensorInstance tempSource, double tempValue) { }
+
+        public double GetCpuTemp()
+        {
+            return 0;
+        }
+
+        public double GetGpuTemp()
+        {
+            return 0;
+        }
     }
 }

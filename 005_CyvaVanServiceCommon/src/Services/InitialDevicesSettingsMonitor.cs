@@ -25,6 +25,7 @@ namespace CyvaVan.Service.Common.Services
     using CyvaVan.Common.Shared.Utils;
     using CyvaVan.Module.HidDevices.Coolit;
     using CyvaVan.Service.Common.Interfaces;
+    using DeviceIdentity = CyvaVan.Common.DevicesDefinitions.Common.DeviceIdentity;
 
 
     /// <summary>

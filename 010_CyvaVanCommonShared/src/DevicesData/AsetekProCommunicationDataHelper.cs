@@ -68,6 +68,18 @@ namespace CyvaVan.Common.Shared.DevicesData
             yield return Create(device, start, 1);
         }
 
+        /// <summary>
+        /// The curve the fans follow by themselves while no program drives them: the default
+        /// points, full speed from 60 °C on, ramping up from 50 °C, taking over at 55 °C and
+        /// handing back below 45 °C.
+        /// </summary>
+        public static DeviceCommunicationData CreateFanDefaultCurveCommunicationData(DeviceInstance device)
+        {
+            CoolerFanProfile.SetPoints points = ValvoNiaPoints.Default;
+            IEnumerable<byte> curve = SevenPoints(points.Temp.Select(MathUtil.RoundToByte)).Concat(SevenPoints(points.Fan.Select(f => (byte)f)));
+            return Create(device, ValvoNiaProCommandType.SafetyProfile, new byte[] { 60, 50, 55, 45 }.Concat(curve).ToArray());
+        }
+
         private static CoolerFanProfile.SetPoints GetPoints(ConfigurableFanSetting settings)
         {
             switch (settings.FanMode)

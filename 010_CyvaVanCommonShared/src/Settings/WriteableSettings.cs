@@ -99,10 +99,21 @@ namespace CyvaVan.Common.Shared.Settings
             this.Save(this.dramRgbProLedStripExtraSettingsCollection, settings, s => s.Sensor == settings.Sensor, DramRgbProLedStripExtraSettingsKey, null);
         }
 
+        public void SaveProDeviceFanDetectionTypeSettings(ProDeviceFanDetectionTypeSettings settings)
+        {
+            this.Save(this.proDeviceFanDetectionTypeSettingsCollection, settings, s => s.Sensor == settings.Sensor, ProDeviceFanDetectionTypeSettingsKey, null);
+        }
+
         public void SaveDramLedSyncSetSettings(DramLedSyncSetSettings settings)
         {
             this.dramLedSettingCollection.RemoveAll(s => s.Sensors.Exists(settings.Sensors.Contains));
             this.Save(this.dramLedSettingCollection, settings, s => false, DramLedSyncSetSettingsKey, this.CurrentProfile);
+        }
+
+        public void SaveDramLedRgbSyncSetSettings(DramLedRgbSyncSetSettings settings)
+        {
+            this.dramLedRgbSettingCollection.RemoveAll(s => s.Sensors.Exists(settings.Sensors.Contains));
+            this.Save(this.dramLedRgbSettingCollection, settings, s => false, DramLedRgbSyncSetSettingsKey, this.CurrentProfile);
         }
 
         /// <summary>

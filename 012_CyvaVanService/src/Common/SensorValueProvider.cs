@@ -28,6 +28,8 @@ using CyvaVan.Common.Shared.Utils;
 using CyvaVan.Module.HidDevices.Barbuda;
 using CyvaVan.Module.HidDevices.Coolit;
 using CyvaVan.Service.Utils;
+using CyvaVan.Service.Common.Services;
+using CyvaVan.Common.Shared.Settings.CachedSettings;
 
 namespace CyvaVan.Service.Common
 {
@@ -82,16 +84,16 @@ namespace CyvaVan.Service.Common
         {
             // Each map has at most one entry per kind; a null slot means that family has no sensor
             // of that kind.
-            flextonicsSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(ZalvivoSensorType.TemperatureT, ZalvivoSensorType.TemperatureA, null));
-            psuSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(PowerSupplyUnitSensorType.Temp1, PowerSupplyUnitSensorType.Temp2, null));
+            flextonicsSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<ZalvivoSensorType>(ZalvivoSensorType.TemperatureT, ZalvivoSensorType.TemperatureA, null));
+            psuSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<PowerSupplyUnitSensorType>(PowerSupplyUnitSensorType.Temp1, PowerSupplyUnitSensorType.Temp2, null));
             // For this family the CPU load type is what gets published as a fan value.
-            cpuIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(CpuIdDeviceSensorType.Temp, CpuIdDeviceSensorType.CpuLoad, null));
-            valvoNiaIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(ValvoNiaSensorType.Temp1, ValvoNiaSensorType.Fan, ValvoNiaSensorType.Pump));
-            coolitCoolerIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(CoolitSensorType.Temperature, CoolitSensorType.Fan, CoolitSensorType.Pump));
+            cpuIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<CpuIdDeviceSensorType>(CpuIdDeviceSensorType.Temp, CpuIdDeviceSensorType.CpuLoad, null));
+            valvoNiaIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<ValvoNiaSensorType>(ValvoNiaSensorType.Temp1, ValvoNiaSensorType.Fan, ValvoNiaSensorType.Pump));
+            coolitCoolerIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<CoolitSensorType>(CoolitSensorType.Temperature, CoolitSensorType.Fan, CoolitSensorType.Pump));
             // This family reports fans only, so its temperatures never reach the groups.
-            robbinsPsuSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(null, RobbinsPsuSensorType.Fan, null));
-            barbudaIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(BarbudaSensorType.Temperature, BarbudaSensorType.Fan, null));
-            dramSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap(DramSensorType.Temperature, null, null));
+            robbinsPsuSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<RobbinsPsuSensorType>(null, RobbinsPsuSensorType.Fan, null));
+            barbudaIdSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<BarbudaSensorType>(BarbudaSensorType.Temperature, BarbudaSensorType.Fan, null));
+            dramSupportedMap = DictionaryCreator.AsReadOnly(this.CreateSupportedSensorsMap<DramSensorType>(DramSensorType.Temperature, null, null));
 
             groups = groupsService;
             // Settings must be read after the groups service is stored, since they come from it.
@@ -105,12 +107,15 @@ namespace CyvaVan.Service.Common
         }
 
         /// <inheritdoc />
-        public ISettingsShared Settings { get; private set; }
+        public IReadableSettings Settings { get; private set; }
 
         /// <inheritdoc />
-        public void Visit(DeviceCommunicationData communicationData)
+        public void Visit(DeviceCommunicationData[] communicationData)
         {
-            DoHandleDeviceData(communicationData);
+            foreach (DeviceCommunicationData data in communicationData)
+            {
+                DoHandleDeviceData(data);
+            }
         }
 
         /// <inheritdoc />

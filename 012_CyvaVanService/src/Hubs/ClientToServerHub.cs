@@ -1,14 +1,11 @@
 using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Hubs;
-using CyvaVan.Common.Shared.Devices;
 using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Service.Utils;
 using CyvaVan.Service.Service;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Common.Shared.Settings;
-using CyvaVan.Common.Shared.HardwareDevice;
-using CyvaVan.Common.Shared.Sensors;
 using CyvaVan.Common.DevicesDefinitions.Common;
 
 namespace CyvaVan.Service.Hubs

@@ -2,10 +2,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Hubs;
 using CyvaVan.Common.Shared.DevicesData;
-using CyvaVan.Common.Shared.Readings;
-using CyvaVan.Common.Shared.Sensors;
-using CyvaVan.Common.Shared.HardwareDevice;
-using CyvaVan.Common.Shared.Settings.Profiles;
 using CyvaVan.Common.DevicesDefinitions.Common;
 
 namespace CyvaVan.Service.Hubs

@@ -5,6 +5,7 @@ using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Utils;
 using CyvaVan.Service.Common;
 using CyvaVan.Service.Service;
+using CyvaVan.Service.Common.Core;
 
 
 namespace CyvaVan.Service.Notifications

@@ -1,8 +1,5 @@
 using System;
 using CyvaVan.Common.DevicesDefinitions.Common;
-using CyvaVan.Common.DevicesDefinitions.Definitions;
-using CyvaVan.Common.DevicesDefinitions.Definitions.InfoChips;
-using CyvaVan.Common.DevicesDefinitions.Definitions.IOChips;
 using CyvaVan.Service.Common;
 
 namespace CyvaVan.Service.Notifications

@@ -5,6 +5,8 @@ using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Utils;
 using CyvaVan.Service.Common;
 using CyvaVan.Service.Service;
+using CyvaVan.Service.Common.Core;
+using CyvaVan.Common.Shared.Settings.CachedSettings;
 
 namespace CyvaVan.Service.Notifications
 {
@@ -14,11 +16,11 @@ namespace CyvaVan.Service.Notifications
     /// </summary>
     internal class NotificationService
     {
-        private readonly ISettingsShared settingsSource;
+        private readonly IReadableSettings settingsSource;
         private readonly SensorValueProvider sensorValuesProvider;
         private readonly NotificationProcessor notificationProcessor;
 
-        public NotificationService(ISettingsShared settings, DevicesMonitor monitor, SensorValueProvider valuesProvider)
+        public NotificationService(IReadableSettings settings, DevicesMonitor monitor, SensorValueProvider valuesProvider)
         {
             sensorValuesProvider = valuesProvider;
             settingsSource = settings;
@@ -33,7 +35,10 @@ namespace CyvaVan.Service.Notifications
             return notificationProcessor.GetAlertSensors();
         }
 
-        public Task ResetAlertState()
+        /// <summary>
+        /// The alerts of every profile end; the key names the profile the client had active.
+        /// </summary>
+        public Task ResetAlertState(string profileKey)
         {
             notificationProcessor.ResetAlertState();
             // The reset runs synchronously; the returned task is already complete.

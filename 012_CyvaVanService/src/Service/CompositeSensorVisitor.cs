@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.Settings;
+using CyvaVan.Common.Shared.Settings.CachedSettings;
 
 namespace CyvaVan.Service.Service
 {
@@ -11,14 +12,14 @@ namespace CyvaVan.Service.Service
 	/// </summary>
 	public class CompositeSensorVisitor : List<ISensorVisitor>, ISensorVisitor
 	{
-		public CompositeSensorVisitor(ISettingsShared settings)
+		public CompositeSensorVisitor(IReadableSettings settings)
 		{
 			this.Settings = settings;
 		}
 
-		public ISettingsShared Settings { get; private set; }
+		public IReadableSettings Settings { get; private set; }
 
-		public void Visit(CyvaVan.Common.Shared.DevicesData.DeviceCommunicationData communicationData)
+		public void Visit(CyvaVan.Common.Shared.DevicesData.DeviceCommunicationData[] communicationData)
 		{
 			foreach (ISensorVisitor sensorVisitor in this)
 			{

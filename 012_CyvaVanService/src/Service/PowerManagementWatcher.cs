@@ -9,7 +9,20 @@ namespace CyvaVan.Service.Service
     /// </summary>
     public class PowerManagementWatcher
     {
-        public enum PowerStatus { Sleeping, Awake };
+        public enum PowerStatus { Sleeping, Awake, Suspend = Sleeping };
+
+        public class PowerManagementStatusChangedEventArgs : EventArgs
+        {
+            public PowerManagementStatusChangedEventArgs(PowerStatus status)
+            {
+                PowerManagementStatus = status;
+            }
+
+            public PowerStatus PowerManagementStatus { get; private set; }
+        }
+
+        public event EventHandler<PowerManagementStatusChangedEventArgs> PowerManagementStatusChanged;
+
         private static readonly Lazy<PowerManagementWatcher> instance = new Lazy<PowerManagementWatcher>(() => new PowerManagementWatcher());
         public static PowerManagementWatcher Instance
         {
@@ -25,6 +38,8 @@ namespace CyvaVan.Service.Service
         /// Callers poll this to skip device work while suspended.
         /// </summary>
         public bool CanProcess { get => PowerManagementStatus == PowerStatus.Awake; }
+
+        public bool IsAwake { get => CanProcess; }
 
         private readonly ManagementEventWatcher eventWatcher;
         private readonly WqlEventQuery query;
@@ -57,7 +72,11 @@ namespace CyvaVan.Service.Service
                 case 7: // resume
                     PowerManagementStatus = PowerStatus.Awake;
                     break;
+                default:
+                    return;
             }
+
+            PowerManagementStatusChanged?.Invoke(this, new PowerManagementStatusChangedEventArgs(PowerManagementStatus));
         }
     }
 }

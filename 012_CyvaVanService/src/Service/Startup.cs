@@ -4,16 +4,11 @@ using Microsoft.AspNet.SignalR;
 using Microsoft.AspNet.SignalR.Hubs;
 using Newtonsoft.Json;
 using Owin;
-using CyvaVan.Module.ValvoNia.Service;
-using CyvaVan.Module.HidDevices.Service;
-using CyvaVan.Module.CpuId.Service;
-using CyvaVan.Module.Dram.Service;
 using CyvaVan.Service.Common.Core;
 using Ninject;
 using CyvaVan.Service.Service;
 using CyvaVan.Service.Utils;
 using CyvaVan.Service.Utils.NinjectModules;
-using CyvaVan.Common.Shared.Range;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.Shared.Settings;
@@ -21,7 +16,6 @@ using CyvaVan.Common.Shared.Logger;
 using Microsoft.Owin.Cors;
 using System.Configuration;
 using Microsoft.Owin.Hosting;
-using CyvaVan.Common.Shared.Communication.Devices;
 using CyvaVan.Common.DevicesDefinitions.Common;
 
 namespace CyvaVan.Service.Service
@@ -126,6 +120,7 @@ namespace CyvaVan.Service.Service
 
         private void ConfigureHubPipeline(IHubPipeline pipeline)
         {
+            pipeline.AddModule(new HubInvocationLogger());
         }
     }
 }

@@ -5,6 +5,7 @@ using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.Settings;
+using CyvaVan.Common.Shared.Settings.CachedSettings;
 
 namespace CyvaVan.Service.Utils
 {
@@ -26,24 +27,27 @@ namespace CyvaVan.Service.Utils
 
 		#region ISensorVisitor
 
-		public MonitoringStatistics(ISettingsShared settings)
+		public MonitoringStatistics(IReadableSettings settings)
 		{
 			this.Settings = settings;
 		}
 
-		public ISettingsShared Settings { get; private set; }
+		public IReadableSettings Settings { get; private set; }
 
 		/// <summary>
 		/// Missing devices start at 0 because TryGetValue leaves count at default, so the first
 		/// visit stores 1.
 		/// </summary>
-		public void Visit(DeviceCommunicationData data)
+		public void Visit(DeviceCommunicationData[] communicationData)
 		{
-			DeviceInstance device = data.DeviceInfo;
-			int count = 0;
-			this.sensorsPerDevice.TryGetValue(device, out count);
-			count++;
-			this.sensorsPerDevice[device] = count;
+			foreach (DeviceCommunicationData data in communicationData)
+			{
+				DeviceInstance device = data.DeviceInfo;
+				int count = 0;
+				this.sensorsPerDevice.TryGetValue(device, out count);
+				count++;
+				this.sensorsPerDevice[device] = count;
+			}
 		}
 
 		#endregion

@@ -3,8 +3,6 @@ using System.IO;
 using System.Windows.Shell;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.DevicesData;
-using CyvaVan.Common.Shared.Layout.SensorViewDataType;
-using CyvaVan.Core.Extensions;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Services.Update.Devices;
 using CyvaVan.Core.ViewModels.Sensors;

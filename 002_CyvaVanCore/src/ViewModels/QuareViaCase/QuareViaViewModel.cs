@@ -12,6 +12,7 @@ using CyvaVan.Core.ViewModels.Sensors;
 using CyvaVan.Core.ViewModels.Sensors.Factories;
 using CyvaVan.Core.ViewModels.Sensors.Fans;
 using CyvaVan.Module.HidDevices.Coolit;
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

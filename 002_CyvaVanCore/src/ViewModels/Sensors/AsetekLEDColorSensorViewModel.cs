@@ -7,7 +7,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
     /// the stored liquid-cooler settings, and Dialog* fields the edit dialog binds to until they
     /// are saved.
     /// </summary>
-    public class AsetekLEDColorSensorViewModel : LedColorSensorViewModelBase
+    public class AsetekLedColorSensorViewModel : LedColorSensorViewModelBase
     {
         protected const byte AsetekMinTemperatureCelsiusDefault = 21;
 
@@ -24,7 +24,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
         /// UpdateValue runs before RegisterInPool, so the instance already shows the stored main
         /// colour when it joins the pool.
         /// </summary>
-        public AsetekLEDColorSensorViewModel(Fans.DeviceViewModelBase parent, string sensorName, Services.IAppCommonServices appCommonServices)
+        public AsetekLedColorSensorViewModel(DeviceViewModelBase parent, string sensorName, Services.IAppCommonServices appCommonServices)
             : base(parent, sensorName, appCommonServices)
         {
             this.UpdateValue();

@@ -4,7 +4,6 @@ using CyvaVan.Core.ViewModels.Coolit;
 using CyvaVan.Core.ViewModels.Sensors.Factories;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Utils;
-using CyvaVan.Core.Plugins.SettingsProfiles;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,7 +13,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
     /// Screen model for a Coolit LED channel: colours, mode and temperature thresholds are read
     /// from app settings, and the dialog edits a separate copy until SaveDialogData writes it back.
     /// </summary>
-    public class CoolitLEDColorSensorViewModel : LedColorSensorViewModelBase, ICoolitSensor
+    public class CoolitLedColorSensorViewModel : LedColorSensorViewModelBase, ICoolitSensor
     {
         private List<RgbColor> dialogColors;
 
@@ -22,7 +21,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
 
         private CoolitLedMode dialogMode;
 
-        public CoolitLEDColorSensorViewModel(CoolitSensorID sensorId, DeviceViewModelBase parent, string sensorName, IAppCommonServices appCommonServices)
+        public CoolitLedColorSensorViewModel(CoolitSensorID sensorId, DeviceViewModelBase parent, string sensorName, IAppCommonServices appCommonServices)
             : base(parent, sensorName, appCommonServices)
         {
             SensorId = sensorId;

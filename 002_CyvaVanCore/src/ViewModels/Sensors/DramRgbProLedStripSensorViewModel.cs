@@ -73,7 +73,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
                             // In all-modules mode the first group drives every channel, so the
                             // first item is selected without firing observables before its
                             // parameters are pushed.
-                            ParentDevice.As<DramRgbProLedDeviceViewModel>().SelectFirstItem(this, fireObservables: false);
+                            ParentDevice.As<DramRgbProLedDeviceViewModel>().SelectFirstItem(this, false);
                         }
                         LedStripChannelController.OverrideChannelParameters(DialogLedStripGroups[0], silentUpdate: false);
                     }

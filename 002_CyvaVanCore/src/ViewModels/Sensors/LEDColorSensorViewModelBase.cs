@@ -10,7 +10,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
     /// <summary>
     /// Base class for LED color sensor view model.
     /// </summary>
-    public abstract class LEDColorSensorViewModelBase : SensorViewModelBase<RgbColor>
+    public abstract class LedColorSensorViewModelBase : AlertStateNotifiableSensorViewModel<RgbColor>
     {
         /// <summary>
         /// Limits are stored in Celsius as bytes, so any override must also stay within 0–255 °C.
@@ -25,11 +25,11 @@ namespace CyvaVan.Core.ViewModels.Sensors
         /// <param name="sensorName">The sensor name.</param>
         /// <param name="appServices">The application services.</param>
         /// <param name="orderNumber">The order number.</param>
-        public LEDColorSensorViewModelBase(
+        public LedColorSensorViewModelBase(
             DeviceViewModelBase parentDevice,
             string sensorName,
             IAppCommonServices appServices,
-            int orderNumber) :
+            int orderNumber = -1) :
             base(parentDevice, string.Empty, sensorName, appServices, orderNumber)
         {
         }

@@ -19,7 +19,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
     public class TempOrCurrentSensorViewModel : CoolitTemperatureSensorViewModel
     {
         #region Constructor
-        public TempOrCurrentSensorViewModel(Coolit sensorId, DeviceViewModelBase parent, string sensorName, IAppCommonServices appCommonServices, int orderNumber)
+        public TempOrCurrentSensorViewModel(CoolitSensorID sensorId, DeviceViewModelBase parent, string sensorName, IAppCommonServices appCommonServices, int orderNumber)
             : base(sensorId, parent, sensorName, appCommonServices, orderNumber, IsFahrenheitChartAvailable: true)
         {
             ChartSensor = new TemperatureSensorViewModel(parent, Name, appCommonServices, orderNumber);

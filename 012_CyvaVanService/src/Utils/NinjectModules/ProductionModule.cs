@@ -27,7 +27,7 @@ namespace CyvaVan.Service.Utils.NinjectModules
             Bind<ICpuIdComponent>().To<CpuIdComponent>();
             Bind<IDramComponent>().To<DramComponent>();
 
-            // Only production binds this component; the test module leaves it out.
+            // The test module binds this component as well, since the monitor resolves it.
             Bind<IClientSpecificDevicesComponent>().To<ClientSpecificDevicesComponent>();
         }
     }

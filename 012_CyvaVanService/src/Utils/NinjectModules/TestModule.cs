@@ -12,6 +12,7 @@ using CyvaVan.Module.Dram;
 using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Module.HidDevices.Robbins;
 using CyvaVan.Module.HidDevices.HXPowerSupplyUnit;
+using CyvaVan.Module.ProDevices;
 
 namespace CyvaVan.Service.Utils.NinjectModules
 {
@@ -64,6 +65,12 @@ namespace CyvaVan.Service.Utils.NinjectModules
             Bind<IHidDeviceComponent>().ToConstant(hidComponent);
             Bind<ICpuIdComponent>().ToConstant(cpuIdComponent);
             Bind<IDramComponent>().ToConstant(dramComponent);
+
+            // The monitor resolves these in test mode too. No simulated pro devices exist, so the
+            // component finds the attached ones (none on a host without them); the client-specific
+            // devices come from the connected clients.
+            Bind<IProDevicesComponent>().To<ProDevicesComponent>();
+            Bind<IClientSpecificDevicesComponent>().To<ClientSpecificDevicesComponent>();
         }
         
         private void SetupAllTestDevices()

@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CyvaVan.Common.Shared.Utils;
-using CyvaVan.Core.Services.Interfaces;
 using CyvaVan.Core.ViewModels;
 
 namespace CyvaVan.Core.Services.Update.Devices

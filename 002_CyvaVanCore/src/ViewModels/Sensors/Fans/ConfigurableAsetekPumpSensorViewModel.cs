@@ -55,7 +55,7 @@ namespace CyvaVan.Core.ViewModels.Sensors.Fans
         {
             // Assumes the parent is an Valvonia; any other parent makes the cast yield null
             // and the property access throws.
-            return (ParentDevice as Coolers.ValvoNiaViewModelBase).TemperatureSensor;
+            return (ParentDevice as ValvoNiaViewModelBase).TemperatureSensor;
         }
 
         protected override void FillFanModes()

@@ -134,7 +134,7 @@ namespace CyvaVan.Core.ViewModels.Sensors.Fans
         protected override void InternalSaveDialogData()
         {
             base.InternalSaveDialogData();
-            CurrentFanSettings = CreateSettingsFromCurrentState(Profile);
+            CurrentFanSettings = CreateSettingsFromCurrentState();
         }
 
         public override bool HasUnsavedProfileSettings()
@@ -146,6 +146,11 @@ namespace CyvaVan.Core.ViewModels.Sensors.Fans
         public virtual ConfigurableFanMode GetFanModeForBuiltInProfile()
         {
             return ConfigurableFanModeHelper.GetFanMode(FanPumpType, Profile, ConfigurableFanMode.Automatic);
+        }
+
+        protected virtual ConfigurableFanSetting CreateSettingsFromCurrentState()
+        {
+            return CreateSettingsFromCurrentState(Profile);
         }
 
         protected virtual ConfigurableFanSetting CreateSettingsFromCurrentState(ProfileSettings profile)

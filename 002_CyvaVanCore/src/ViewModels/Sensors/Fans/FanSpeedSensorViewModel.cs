@@ -1,4 +1,3 @@
-using CyvaVan.Common.Messengers.Outgoing;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.Services;
 

@@ -1,5 +1,4 @@
 using CyvaVan.Common.DevicesDefinitions.Coolit;
-using CyvaVan.Common.Shared.Contracts.Devices.Coolit;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.Utils;
 using CyvaVan.Core.ViewModels.Coolit;
@@ -22,7 +21,7 @@ namespace CyvaVan.Core.ViewModels.Sensors.Fans
         /// Registration in the pool happens after SensorId is set, so the pooled sensor carries its
         /// identifier.
         /// </summary>
-        public GrowlerFanSensorViewModel(Coolit sensorId, DeviceViewModelBase parent, string sensorName, IAppCommonServices appCommonServices)
+        public GrowlerFanSensorViewModel(CoolitSensorID sensorId, DeviceViewModelBase parent, string sensorName, IAppCommonServices appCommonServices)
             : base(parent, sensorName, appCommonServices)
         {
             SensorId = sensorId;

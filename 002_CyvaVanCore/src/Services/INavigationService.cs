@@ -1,0 +1,9 @@
+namespace CyvaVan.Core.Services
+{
+    public interface INavigationService
+    {
+        void GoBack();
+
+        void NavigateTo(string pageKey, object parameter);
+    }
+}

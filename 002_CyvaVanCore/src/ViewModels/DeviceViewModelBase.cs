@@ -1,0 +1,100 @@
+using System;
+using System.Reactive.Subjects;
+using CyvaVan.Common.DevicesDefinitions.Common;
+using CyvaVan.Common.Shared.DevicesData;
+using CyvaVan.Core.Services;
+using GalaSoft.MvvmLight;
+
+namespace CyvaVan.Core.ViewModels
+{
+    /// <summary>
+    /// One device the service reports, identified by its instance key.
+    /// </summary>
+    public abstract class DeviceViewModelBase : ViewModelBase, IComparable<DeviceViewModelBase>
+    {
+        protected readonly IAppCommonServices commonServices;
+
+        private readonly Subject<string> onPropertyChanged = new Subject<string>();
+        private string title;
+        private string deviceName;
+        private string deviceNameForSensorPrefix;
+
+        protected DeviceViewModelBase(DeviceInstance instance, IAppCommonServices appCommonServices)
+        {
+            this.InstanceKey = instance;
+            this.commonServices = appCommonServices;
+            this.PropertyChanged += (sender, e) => this.onPropertyChanged.OnNext(e.PropertyName);
+        }
+
+        public DeviceInstance InstanceKey { get; }
+
+        public IAppCommonServices CommonServices => this.commonServices;
+
+        /// <summary>
+        /// A resource key of the device kind's title.
+        /// </summary>
+        public string Title
+        {
+            get { return this.title; }
+            set { this.Set(ref this.title, value); }
+        }
+
+        /// <summary>
+        /// The name the device reports for itself.
+        /// </summary>
+        public string DeviceName
+        {
+            get { return this.deviceName; }
+            set { this.Set(ref this.deviceName, value); }
+        }
+
+        public string DeviceNameForSensorPrefix
+        {
+            get { return this.deviceNameForSensorPrefix; }
+            set { this.Set(ref this.deviceNameForSensorPrefix, value); }
+        }
+
+        /// <summary>
+        /// The name of every property that changes.
+        /// </summary>
+        public IObservable<string> OnPropertyChanged => this.onPropertyChanged;
+
+        /// <summary>
+        /// Whether the title shows the device's number among the devices of its kind.
+        /// </summary>
+        protected virtual bool UseNumberInTitle => false;
+
+        public virtual bool IsThisDeviceData(DeviceCommunicationData data)
+        {
+            return data.DeviceInfo == this.InstanceKey;
+        }
+
+        /// <summary>
+        /// Takes one reading of this device; readings the device does not show are ignored.
+        /// </summary>
+        public virtual void ProcessData(DeviceCommunicationData data)
+        {
+        }
+
+        /// <summary>
+        /// Called after the current profile changed, to send the profile's settings to the device.
+        /// </summary>
+        public virtual void OnProfile()
+        {
+        }
+
+        /// <summary>
+        /// Devices sort by kind, then by serial number and position.
+        /// </summary>
+        public int CompareTo(DeviceViewModelBase other)
+        {
+            int result = string.Compare(this.GetType().Name, other.GetType().Name, StringComparison.Ordinal);
+            if (result == 0)
+            {
+                result = string.Compare(this.InstanceKey.SerialNumber, other.InstanceKey.SerialNumber, StringComparison.Ordinal);
+            }
+
+            return result != 0 ? result : this.InstanceKey.Index.CompareTo(other.InstanceKey.Index);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyvaVan.Core.ViewModels
+{
+    public interface IContainsBootloaderVersion
+    {
+        string BootloaderVersion { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyvaVan.Core.ViewModels.Interfaces
+{
+    public interface IVisible
+    {
+        bool IsVisible { get; }
+    }
+}

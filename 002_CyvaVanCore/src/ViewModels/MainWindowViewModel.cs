@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CyvaVan.Core.Services;
+using CyvaVan.Core.Utils;
+using CyvaVan.Core.ViewModels.ModalDialog;
+using GalaSoft.MvvmLight.Command;
+
+namespace CyvaVan.Core.ViewModels
+{
+    /// <summary>
+    /// The main window: the profile menu and the dialogs it opens.
+    /// </summary>
+    public class MainWindowViewModel
+    {
+        private readonly IAppCommonServices services;
+
+        public MainWindowViewModel(IAppCommonServices services, SoftwareUpdateService updates)
+        {
+            this.services = services;
+            this.Profiles = new List<ProfileMenuViewModel> { new ProfileMenuViewModel(services) };
+            this.AboutOpen = new RelayCommand(() => services.DialogService.ShowDialog("About"));
+            this.SettingsOpen = new RelayCommand(() => services.DialogService.ShowDialog("Settings"));
+            this.ManageProfilesOpen = new RelayCommand(() => services.DialogService.ShowDialog("ManageProfiles", new ManageProfilesViewModel(services)));
+            this.CheckUpdatesOpen = new RelayCommand(() => services.DialogService.ShowDialog("CheckForUpdates", new CheckUpdateViewModel(updates, services)));
+            this.DevicesUpdatesOpen = new RelayCommand(() => services.DialogService.ShowDialog("CheckDevicesUpdates", new CheckDevicesUpdatesViewModel(services)));
+        }
+
+        public List<ProfileMenuViewModel> Profiles { get; }
+
+        public RelayCommand AboutOpen { get; }
+
+        public RelayCommand SettingsOpen { get; }
+
+        public RelayCommand ManageProfilesOpen { get; }
+
+        public RelayCommand CheckUpdatesOpen { get; }
+
+        public RelayCommand DevicesUpdatesOpen { get; }
+
+        /// <summary>
+        /// Closes the connection to the service before the program ends.
+        /// </summary>
+        public void OnExit()
+        {
+            (this.services.DataService as IDisposable)?.Dispose();
+        }
+
+        /// <summary>
+        /// The profiles to pick from, in their order; the list follows every change of profile.
+        /// </summary>
+        public class ProfileMenuViewModel
+        {
+            private readonly IAppCommonServices services;
+
+            public ProfileMenuViewModel(IAppCommonServices services)
+            {
+                this.services = services;
+                this.Load(null);
+                services.AppSettings.ProfileChange.Subscribe(this.Load);
+            }
+
+            public SnapshotCollection<ProfileViewModel> Profiles { get; } = new SnapshotCollection<ProfileViewModel>();
+
+            private void Load(string profile)
+            {
+                this.Profiles.Clear();
+                foreach (var settings in this.services.AppSettings.GetProfiles().OrderBy(p => p.Order))
+                {
+                    this.Profiles.Add(new ProfileViewModel(settings, this.services));
+                }
+            }
+        }
+    }
+}

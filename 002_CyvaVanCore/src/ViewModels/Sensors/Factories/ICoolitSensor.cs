@@ -1,0 +1,7 @@
+namespace CyvaVan.Core.ViewModels.Sensors.Factories
+{
+    public interface ICoolitSensor
+    {
+        CoolitSensorID SensorId { get; }
+    }
+}

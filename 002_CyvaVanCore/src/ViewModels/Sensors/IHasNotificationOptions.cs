@@ -1,0 +1,7 @@
+namespace CyvaVan.Core.ViewModels.Sensors
+{
+    public interface IHasNotificationOptions
+    {
+        NotificationOptionsViewModel NotificationOptions { get; }
+    }
+}

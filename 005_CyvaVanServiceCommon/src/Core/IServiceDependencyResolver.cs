@@ -1,0 +1,7 @@
+namespace CyvaVan.Service.Common.Core
+{
+    public interface IServiceDependencyResolver
+    {
+        T Resolve<T>();
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reactive;
+using System.Reactive.Subjects;
+using CyvaVan.Common.DevicesDefinitions.Common;
+using CyvaVan.Common.Shared.DevicesData;
+using CyvaVan.Common.Shared.Settings;
+using CyvaVan.Core.Data;
+using CyvaVan.Core.Services;
+using CyvaVan.Core.Settings;
+using CyvaVan.Core.ViewModels;
+using Ninject;
+
+namespace CyvaVan.Tests.Core
+{
+    /// <summary>
+    /// The service's side of the connection: pushes readings, records requests.
+    /// </summary>
+    internal class FakeDataService : IDataService
+    {
+        public readonly Subject<DeviceCommunicationData> DataSubject = new Subject<DeviceCommunicationData>();
+        public readonly Subject<DeviceChangedEventArgs> Changes = new Subject<DeviceChangedEventArgs>();
+        public readonly List<DeviceCommunicationData> Sent = new List<DeviceCommunicationData>();
+
+        public IObservable<DeviceCommunicationData> Data => this.DataSubject;
+
+        public IObservable<DeviceCommunicationData> LedColorReceived { get; } = new Subject<DeviceCommunicationData>();
+
+        public IObservable<DeviceChangedEventArgs> DeviceConfigurationChanged => this.Changes;
+
+        public IObservable<SensorInstance> AlertSensor { get; } = new Subject<SensorInstance>();
+
+        public IObservable<string> ShowMessageRequest { get; } = new Subject<string>();
+
+        public IObservable<string> RunFileRequest { get; } = new Subject<string>();
+
+        public IObservable<Unit> DeviceDataQueryRequest { get; } = new Subject<Unit>();
+
+        public void Start()
+        {
+        }
+
+        public void SendControlData(DeviceCommunicationData data) => this.Sent.Add(data);
+
+        public void SendClientDevicesData(DeviceCommunicationData[] data) => this.Sent.AddRange(data);
+
+        public void ResetAlertState(string profileKey)
+        {
+        }
+
+        public void SettingsChanged()
+        {
+        }
+    }
+
+    /// <summary>
+    /// The client's settings as the client keeps them, in a file of their own.
+    /// </summary>
+    internal class TestSettings : WriteableSettings, IAppSettings
+    {
+        public TestSettings()
+            : base(new KeyValueStoreFactory(new AppSettingsCollection(), Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json")))
+        {
+        }
+
+        public new string CurrentProfile
+        {
+            get { return base.CurrentProfile; }
+            set { this.ChangeCurrentProfile(value); }
+        }
+
+        public IObservable<string> ProfileChange { get; } = new Subject<string>();
+
+        public ClinkSettings ClinkSettings { get; set; } = new ClinkSettings();
+
+        public bool IsNeverCheckUpdates { get; set; }
+
+        public string LogFilePath { get; set; }
+
+        public int LoggingInterval { get; set; }
+
+        public bool LogToFileEnabled { get; set; }
+
+        public List<SensorSettingsForLogging> GraphingSensors { get; set; }
+
+        public CaseImageSettings CaseImage { get; set; }
+    }
+
+    internal class KeyStrings : IStringProvider
+    {
+        public string GetString(object key) => key.ToString();
+    }
+
+    internal static class CoreFixtures
+    {
+        /// <summary>
+        /// The services a view model reaches, bound as the client binds them.
+        /// </summary>
+        public static IAppCommonServices Services(IDataService data, TestSettings settings = null)
+        {
+            var kernel = new StandardKernel();
+            kernel.Bind<IDataService>().ToConstant(data);
+            kernel.Bind<IAppSettings>().ToConstant(settings ?? new TestSettings());
+            kernel.Bind<IStringProvider>().ToConstant(new KeyStrings());
+            kernel.Bind<DeviceViewModelsPool>().ToSelf().InSingletonScope();
+            return new AppCommonServices(kernel);
+        }
+    }
+}

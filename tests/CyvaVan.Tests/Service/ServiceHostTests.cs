@@ -1,0 +1,143 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using CyvaVan.Service;
+using Xunit;
+
+namespace CyvaVan.Tests.Service
+{
+    /// <summary>
+    /// The built service as the host runs it (mono-service, as the service manager would), each
+    /// test with its own process: stopping ends what the process-wide hubs hold.
+    /// </summary>
+    public class ServiceHostTests
+    {
+        [Fact]
+        public async Task OnShutDownService_StopsTheService()
+        {
+            using (var host = new HostedService())
+            {
+                using (var client = await ServiceClient.Connect(host.Url))
+                {
+                    await client.ToServer.Invoke("OnShutDownService");
+                }
+
+                // A pass already running when the monitor stops still ends.
+                Assert.True(host.WaitUntilClosed());
+                Thread.Sleep(500);
+                int passes = host.Passes;
+                Thread.Sleep(1000);
+                Assert.Equal(passes, host.Passes);
+            }
+        }
+
+        [Fact]
+        public void StopSignal_StopsTheServiceThroughOnStop()
+        {
+            using (var host = new HostedService())
+            {
+                Process.Start("kill", File.ReadAllText(host.LockFile).Trim()).WaitForExit();
+
+                Assert.True(host.Process.WaitForExit(10000));
+                Assert.Equal(0, host.Process.ExitCode);
+                Assert.DoesNotContain("Unhandled Exception", host.Output);
+            }
+        }
+
+        private sealed class HostedService : IDisposable
+        {
+            private readonly StringBuilder output = new StringBuilder();
+
+            public HostedService()
+            {
+                this.Url = "http://127.0.0.1:" + ServiceFixture.FreePort() + "/";
+                this.LockFile = Path.GetTempFileName();
+                File.Delete(this.LockFile);
+                // Beside the tests, with its libraries (the runner may load it from a copy of its own).
+                string program = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, typeof(WindowsService).Assembly.GetName().Name + ".exe");
+                this.Process = Process.Start(new ProcessStartInfo("mono-service", $"--no-daemon -l:{this.LockFile} {program} -testall -url {this.Url} -pause 200")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    WorkingDirectory = Path.GetDirectoryName(program),
+                });
+                this.Process.OutputDataReceived += (sender, e) => this.Append(e.Data);
+                this.Process.ErrorDataReceived += (sender, e) => this.Append(e.Data);
+                this.Process.BeginOutputReadLine();
+                this.Process.BeginErrorReadLine();
+                var end = DateTime.UtcNow.AddSeconds(30);
+                while (!this.Output.Contains("Server running on " + this.Url) && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+
+            public string Url { get; }
+
+            public string LockFile { get; }
+
+            public Process Process { get; }
+
+            public string Output
+            {
+                get
+                {
+                    lock (this.output)
+                    {
+                        return this.output.ToString();
+                    }
+                }
+            }
+
+            /// <summary>
+            /// The monitor's passes so far: it logs each one's time.
+            /// </summary>
+            public int Passes => this.Output.Split(new[] { "TIME =" }, StringSplitOptions.None).Length - 1;
+
+            /// <summary>
+            /// Whether the hubs stop answering within ten seconds.
+            /// </summary>
+            public bool WaitUntilClosed()
+            {
+                var end = DateTime.UtcNow.AddSeconds(10);
+                while (DateTime.UtcNow < end)
+                {
+                    try
+                    {
+                        new WebClient().DownloadString(this.Url + "signalr/negotiate?clientProtocol=2.1");
+                    }
+                    catch (WebException)
+                    {
+                        return true;
+                    }
+
+                    Thread.Sleep(200);
+                }
+
+                return false;
+            }
+
+            public void Dispose()
+            {
+                if (!this.Process.HasExited && File.Exists(this.LockFile))
+                {
+                    Process.Start("kill", File.ReadAllText(this.LockFile).Trim()).WaitForExit();
+                    this.Process.WaitForExit(10000);
+                }
+            }
+
+            private void Append(string line)
+            {
+                lock (this.output)
+                {
+                    this.output.AppendLine(line);
+                }
+            }
+        }
+    }
+}
