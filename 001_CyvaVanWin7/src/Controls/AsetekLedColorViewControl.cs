@@ -1,8 +1,6 @@
 using CyvaVan.Common.Shared.Extensions;
 using CyvaVan.Common.Shared.Settings;
-using CyvaVan.Common.Shared.Tools;
 using CyvaVan.Core.ViewModels.Sensors;
-using CyvaVan.Win7.Controls.LedStripControl;
 using System;
 using System.Windows;
 using System.Windows.Controls;

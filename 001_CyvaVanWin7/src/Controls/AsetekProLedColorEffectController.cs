@@ -33,7 +33,7 @@ namespace CyvaVan.Win7.Controls
         public static bool NextStaticIteration(RgbColor sourceColor, ref Color resultColor, ref bool isFirstFrame)
         {
             Color oldColor = resultColor;
-            resultColor = Helpers.LedExtensions.ToColor(sourceColor);
+            resultColor = LedExtensions.ToColor(sourceColor);
 
             // Returning true on the first frame makes sure an initial image is drawn even if the
             // colour has not changed.
@@ -69,7 +69,7 @@ namespace CyvaVan.Win7.Controls
             switch (model.Mode)
             {
                 case AsetekProLedMode.Constant:
-                    Color c = Helpers.LedExtensions.ToColor(model.MainLed);
+                    Color c = LedExtensions.ToColor(model.MainLed);
                     resultColor = c;
                     break;
 
@@ -94,7 +94,7 @@ namespace CyvaVan.Win7.Controls
                     break;
 
                 case AsetekProLedMode.TemperatureControlled:
-                    resultColor = Helpers.LedExtensions.ToColor(model.Value);
+                    resultColor = LedExtensions.ToColor(model.Value);
                     break;
             }
 
@@ -114,7 +114,7 @@ namespace CyvaVan.Win7.Controls
             // by the pattern before blending toward the off colour.
             double colorProgress = pattern.Invoke((progress - currentColorIndex * partForColor) / partForColor);
 
-            return Helpers.LedExtensions.Blend(Helpers.LedExtensions.ToColor(model.Colors[currentColorIndex]), Helpers.LedExtensions.DEFAULT_OFF_COLOR, colorProgress);
+            return LedExtensions.Blend(LedExtensions.ToColor(model.Colors[currentColorIndex]), LedExtensions.DEFAULT_OFF_COLOR, colorProgress);
         }
 
         private static Color GetShiftColor(AsetekProLedColorSensorViewModel model, int iterationCounter, double speed, int numberOfColors)
@@ -136,10 +136,10 @@ namespace CyvaVan.Win7.Controls
             // the blend weight is 0.551.
             double colorProgress = (progress - currentColorIndex * partForColor) / partForColor;
 
-            Color tmpColor = Helpers.LedExtensions.ToColor(model.Colors[nextColorIndex]);
+            Color tmpColor = LedExtensions.ToColor(model.Colors[nextColorIndex]);
             if (currentColorIndex != nextColorIndex)
             {
-                tmpColor = Helpers.LedExtensions.Blend(tmpColor, Helpers.LedExtensions.ToColor(model.Colors[currentColorIndex]), colorProgress);
+                tmpColor = LedExtensions.Blend(tmpColor, LedExtensions.ToColor(model.Colors[currentColorIndex]), colorProgress);
             }
 
             return tmpColor;
@@ -220,7 +220,7 @@ namespace CyvaVan.Win7.Controls
             double[] x = new double[] { 0.0, 0.5, 0.501, 1.0 };
             double[] y = new double[] { 1.0, 1.0, 0.0, 0.0 };
 
-            return Helpers.TableLinearInterpolator.Interpolate(progress, x, y);
+            return TableLinearInterpolator.Interpolate(progress, x, y);
         }
 
         private static double Pulse(double progress)
@@ -230,7 +230,7 @@ namespace CyvaVan.Win7.Controls
             double[] x = new double[] { 0.0, 0.1, 0.33, 0.4, 0.7, 0.77, 0.9, 1.0 };
             double[] y = new double[] { 0.0, 0.0, 0.8, 1.0, 1.0, 0.8, 0.0, 0.0 };
 
-            return Helpers.TableLinearInterpolator.Interpolate(progress, x, y);
+            return TableLinearInterpolator.Interpolate(progress, x, y);
         }
 
         private static double Shift(double progress)
@@ -238,7 +238,7 @@ namespace CyvaVan.Win7.Controls
             double[] x = new double[] { 0.0, 0.5, 1.0 };
             double[] y = new double[] { 0.0, 1.0, 0.0 };
 
-            return Helpers.TableLinearInterpolator.Interpolate(progress, x, y);
+            return TableLinearInterpolator.Interpolate(progress, x, y);
         }
     }
 }

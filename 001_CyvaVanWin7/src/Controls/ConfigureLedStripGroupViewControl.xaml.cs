@@ -2,14 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using CyvaVan.Win7.Views;
-using CyvaVan.Win7.ViewModels;
 using System.Xml.Serialization;
 using CyvaVan.Common.Shared;
 using Telerik.Windows.Controls;
-using CyvaVan.Win7.ModuleExtensions.LedStripModuleExtension.Models;
-using CyvaVan.Win7.ModuleExtensions.LedStripModuleExtension.ColorPickerMvvm;
 using CyvaVan.Common.DevicesDefinitions;
-using CyvaVan.Win7.ModuleExtensions.LedStripModuleExtension.ViewModels;
 
 namespace CyvaVan.Win7.Controls
 {

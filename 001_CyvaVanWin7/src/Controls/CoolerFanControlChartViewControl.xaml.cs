@@ -54,11 +54,11 @@ namespace CyvaVan.Win7.Controls
         /// <summary>
         /// Provides convenient access to the User Control's data context.
         /// </summary>
-        public ConfigurableCustomFanSensorViewModel Sensor
+        public ConfigurableAsetekFanSensorViewModel Sensor
         {
             // Throws InvalidCastException if the DataContext is another type. Every converter
             // reads its ranges, so it must be set before points are drawn.
-            get { return (ConfigurableCustomFanSensorViewModel)DataContext; }
+            get { return (ConfigurableAsetekFanSensorViewModel)DataContext; }
         }
 
         public CoolerFanControlChart()
@@ -462,7 +462,7 @@ namespace CyvaVan.Win7.Controls
 
         private class CoolerFanXValueConverter : CoolerFanValueConverterBase
         {
-            public CoolerFanXValueConverter(DragCanvas canvas, ConfigurableCustomFanSensorViewModel sensor)
+            public CoolerFanXValueConverter(DragCanvas canvas, ConfigurableAsetekFanSensorViewModel sensor)
                 : base(canvas, sensor.MinTemperature, sensor.MaxTemperature)
             {
             }
@@ -493,7 +493,7 @@ namespace CyvaVan.Win7.Controls
 
         private class CoolerFanYValueConverter : CoolerFanValueConverterBase
         {
-            public CoolerFanYValueConverter(DragCanvas canvas, ConfigurableCustomFanSensorViewModel sensor)
+            public CoolerFanYValueConverter(DragCanvas canvas, ConfigurableAsetekFanSensorViewModel sensor)
                 : base(canvas, sensor.MinChartValue, sensor.MaxChartValue)
             {
             }
@@ -528,7 +528,7 @@ namespace CyvaVan.Win7.Controls
             private readonly CoolerFanXValueConverter pointXConverter;
             private readonly Label label;
 
-            public PointLabelXValueConverter(DragCanvas canvas, ConfigurableCustomFanSensorViewModel sensor, Label control)
+            public PointLabelXValueConverter(DragCanvas canvas, ConfigurableAsetekFanSensorViewModel sensor, Label control)
             {
                 pointXConverter = new CoolerFanXValueConverter(canvas, sensor);
                 label = control;
@@ -549,7 +549,7 @@ namespace CyvaVan.Win7.Controls
             private readonly Label label;
             private readonly int margin;
 
-            public PointLabelYValueConverter(DragCanvas canvas, ConfigurableCustomFanSensorViewModel sensor,
+            public PointLabelYValueConverter(DragCanvas canvas, ConfigurableAsetekFanSensorViewModel sensor,
                 Label control, int pointRadius)
             {
                 pointYConverter = new CoolerFanYValueConverter(canvas, sensor);
@@ -571,9 +571,9 @@ namespace CyvaVan.Win7.Controls
             private static readonly TemperatureTypeConverter TemperatureUnitConverter = new TemperatureTypeConverter();
             private static readonly LocalizationService Localizer = new LocalizationService();
 
-            private readonly ConfigurableCustomFanSensorViewModel fanSensor;
+            private readonly ConfigurableAsetekFanSensorViewModel fanSensor;
 
-            public PointLabelContentValueConverter(ConfigurableCustomFanSensorViewModel sensor)
+            public PointLabelContentValueConverter(ConfigurableAsetekFanSensorViewModel sensor)
             {
                 fanSensor = sensor;
             }

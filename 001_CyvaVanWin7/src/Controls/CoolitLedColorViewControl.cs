@@ -1,6 +1,5 @@
 using CyvaVan.Common.Shared.Extensions;
 using CyvaVan.Common.Shared.Settings;
-using CyvaVan.Common.Shared.Tools;
 using CyvaVan.Core.ViewModels.Sensors;
 using System;
 using System.Windows;

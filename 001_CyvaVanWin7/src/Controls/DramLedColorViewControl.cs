@@ -9,7 +9,6 @@ using CyvaVan.Common.Shared.Extensions;
 using CyvaVan.Common.Shared.Logger;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.Led;
-using CyvaVan.Win7.Controls.DramTimingsHelpers;
 using CyvaVan.Core.ViewModels.Sensors;
 
 namespace CyvaVan.Win7.Controls {

@@ -6,7 +6,6 @@ namespace CyvaVan.Win7.Controls
     using System.Windows.Media;
     using System.Windows.Media.Effects;
 
-    using CyvaVan.Common.Shared.Devices.Helpers;
     using CyvaVan.Common.Shared.Extensions;
     using CyvaVan.Common.Shared.Settings;
     using CyvaVan.Core.ViewModels.Sensors;

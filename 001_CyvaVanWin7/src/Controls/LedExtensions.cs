@@ -43,5 +43,25 @@ namespace CyvaVan.Win7.Controls {
         public static void Colorize(this Color[] colors, RgbColor rgbColor) {
             Colorize(colors, Color.FromRgb(rgbColor.Red, rgbColor.Green, rgbColor.Blue));
         }
+
+        public static Color ToColor(RgbColor rgbColor) {
+            return Color.FromRgb(rgbColor.Red, rgbColor.Green, rgbColor.Blue);
+        }
+
+        public static Color Add(Color color, Color anotherColor) {
+            return color.Overlay(anotherColor);
+        }
+
+        public static void Overlay(this Color[] colors, Color color) {
+            for (int i = 0; i < colors.Length; i++) {
+                colors[i] = colors[i].Overlay(color);
+            }
+        }
+
+        public static void Colorize(this Color[] colors, RgbColor[] rgbColors) {
+            for (int i = 0; i < colors.Length && i < rgbColors.Length; i++) {
+                colors[i] = ToColor(rgbColors[i]);
+            }
+        }
     }
 }

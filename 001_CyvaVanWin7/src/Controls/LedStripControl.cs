@@ -4,14 +4,12 @@ using CyvaVan.Core.Utils;
 using CyvaVan.Core.ViewModels;
 using CyvaVan.Win7.Controls.Helpers;
 using System.Windows;
-using CyvaVan.Common.Shared.Settings.Enums;
 using CyvaVan.Core.ViewModels.BarbudaAntigua;
 using CyvaVan.Win7.Controls.Led.Colors;
 using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Core.ViewModels.Sensors;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Win7.Utils;
-using CyvaVan.Common.Shared.Settings.Sensors;
 using NLog;
 using System.Windows.Media.Imaging;
 using System.Linq;
@@ -161,7 +159,7 @@ namespace CyvaVan.Win7.Controls
 
         private void DrawLedStrip(DrawingContext drawingContext)
         {
-            if (this.Orientation == OrientationType.Horizontal)
+            if (this.Orientation == System.Windows.Controls.Orientation.Horizontal)
             {
                 this.DrawLedStripHorizontal(drawingContext);
             }

@@ -5,6 +5,7 @@ using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Core.ViewModels.BarbudaAntigua;
 using CyvaVan.Core.ViewModels.Sensors;
+using CyvaVan.Core.Utils;
 using CyvaVan.Win7.Controls.Helpers;
 
 namespace CyvaVan.Win7.Controls

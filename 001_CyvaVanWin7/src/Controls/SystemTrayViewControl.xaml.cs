@@ -57,7 +57,7 @@ namespace CyvaVan.Win7.Controls {
         /// The balloon reuses the 16 px tray icon, and the title is empty unless one is given.
         /// </summary>
         public void ShowNotification(string text, string title = "") {
-            systemTrayNotifyIcon.ShowBalloonTip(title, text, systemTrayNotifyIcon.Icon, false);
+            systemTrayNotifyIcon.ShowNotification(title, text, customIconHandle: systemTrayNotifyIcon.Icon.Handle, largeIcon: false);
         }
 
         /// <summary>

@@ -17,7 +17,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using CyvaVan.Common.DevicesDefinitions.Common;
-using CyvaVan.Win7.Windows.WindowModals;
 using CyvaVan.Core.Scripting;
 using CyvaVan.Common.Shared.Logger;
 using CyvaVan.Common.Shared.Extensions;

@@ -12,7 +12,7 @@ namespace CyvaVan.Win7.TemplateSelectors
         {
             // This is checked before ISensorViewModel, so this sensor type keeps its own icon even
             // if it also implements the interface.
-            if (item is CoolitTempOrCurrentSensorViewModel)
+            if (item is TempOrCurrentSensorViewModel)
             {
                 return this.TempOrCurrentTemplate;
             }

@@ -14,7 +14,7 @@ namespace CyvaVan.Win7.TemplateSelectors
             {
                 return CoolitLedSensorTileTemplate;
             }
-            else if ((item is AsetekLedColorSensorViewModel) || (item is AsetekV2LedColorSensorViewModel))
+            else if (item is AsetekLedColorSensorViewModel)
             {
                 return AsetekLedSensorTileTemplate;
             }

@@ -10,7 +10,6 @@ namespace CyvaVan.Win7.TemplateSelectors
     using CyvaVan.Core.ViewModels.BarbudaAntigua.Jotun;
     using CyvaVan.Core.ViewModels.CpuId.Tiles;
     using CyvaVan.Core.ViewModels.Coolit;
-    using CyvaVan.Core.ViewModels.DisplayAdapter;
     using CyvaVan.Core.ViewModels.Dram;
     using CyvaVan.Core.ViewModels.ProDevices.Crystal;
     using CyvaVan.Core.ViewModels.ProDevices.Revenant;
@@ -180,7 +179,7 @@ namespace CyvaVan.Win7.TemplateSelectors
                 {
                     return this.DramsTemplate;
                 }
-                if (item is DisplayAdaptersViewModel)
+                if (item is DisplayAdaptersTileViewModel)
                 {
                     return this.DisplayAdapterTemplate;
                 }

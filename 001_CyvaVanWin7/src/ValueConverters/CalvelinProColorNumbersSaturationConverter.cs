@@ -17,7 +17,7 @@ namespace CyvaVan.Win7.ValueConverters
             // A count missing from the mode's list becomes its first entry; for example, 1 under
             // Shifting becomes 2. Convert also writes the result to DialogNumberOfColors.
             index = index == -1 ? colors[0] : colors[index];
-            (values[2] as Core.ViewModels.Sensors.CalvelinProLedColorSensorViewModel).DialogNumberOfColors = index;
+            (values[2] as Core.ViewModels.Sensors.AsetekProLedColorSensorViewModel).DialogNumberOfColors = index;
 
             return index;
         }

@@ -1,7 +1,6 @@
 namespace CyvaVan.Win7.ValueConverters
 {
     using System;
-    using Common.Shared.ValueConverters;
 
     public class CopyConfigurationSelfCheckboxEnableConverter : OneWayMultiValueConverter
     {

@@ -1,4 +1,3 @@
-using CyvaVan.Common.Shared.Settings.DRAM;
 using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Core.Utils;
 using System.Windows;

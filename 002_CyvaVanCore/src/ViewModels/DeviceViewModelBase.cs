@@ -1,5 +1,6 @@
 using System;
 using System.Reactive.Subjects;
+using CyvaVan.Common.DevicesDefinitions;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Core.Services;
@@ -53,6 +54,11 @@ namespace CyvaVan.Core.ViewModels
             get { return this.deviceNameForSensorPrefix; }
             set { this.Set(ref this.deviceNameForSensorPrefix, value); }
         }
+
+        /// <summary>
+        /// Whether the device is the Barbuda controller, its lighting part or its bootloader.
+        /// </summary>
+        public bool IsBarbuda => BarbudaFamilyDefinition.IsMember(this.InstanceKey.DeviceTypeInfo);
 
         /// <summary>
         /// The name of every property that changes.

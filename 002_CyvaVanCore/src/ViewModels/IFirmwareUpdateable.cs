@@ -18,5 +18,15 @@ namespace CyvaVan.Core.ViewModels
         /// The version a newer firmware file offers; empty when there is none.
         /// </summary>
         string FirmwareVersionAvailable { get; set; }
+
+        /// <summary>
+        /// Whether the device is the Barbuda controller, its lighting part or its bootloader.
+        /// </summary>
+        bool IsBarbuda { get; }
+
+        /// <summary>
+        /// Whether the firmware update can flash the device over its USB connection.
+        /// </summary>
+        bool CanUpgradeFirmwareWithUsb { get; }
     }
 }

@@ -36,6 +36,8 @@ namespace CyvaVan.Core.ViewModels
             set { this.Set(ref this.firmwareVersionAvailable, value); }
         }
 
+        public bool CanUpgradeFirmwareWithUsb => true;
+
         public override void ProcessData(DeviceCommunicationData data)
         {
             switch (ValvoNiaProPathTokenParser.Instance.GetEnumValue<ValvoNiaProSensorType>(data.DevicePathToken))

@@ -3,10 +3,8 @@ using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua;
 using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.CpuId;
-using CyvaVan.Common.DevicesDefinitions.Dram;
 using CyvaVan.Common.DevicesDefinitions.QuareViaCase;
 using CyvaVan.Common.Shared.DataSerialization.CpuId;
-using CyvaVan.Common.Shared.DataSerialization.Dram;
 using CyvaVan.Common.Shared.DataSerialization.QuareViaCase;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Core.Services;
@@ -17,6 +15,8 @@ using CyvaVan.Core.ViewModels.Coolit;
 using CyvaVan.Core.ViewModels.CpuId;
 using CyvaVan.Core.ViewModels.CpuId.Tiles;
 using CyvaVan.Core.ViewModels.Dram;
+using CyvaVan.Core.ViewModels.ProDevices.Crystal;
+using CyvaVan.Core.ViewModels.ProDevices.SpecOmega;
 using CyvaVan.Core.ViewModels.PSU;
 using CyvaVan.Core.ViewModels.QuareViaCase;
 using CyvaVan.Core.ViewModels.RobbinsPSU;
@@ -52,18 +52,39 @@ namespace CyvaVan.Core.ViewModels
                     return CpuIdDevicePathTokenParser.Instance.GetEnumValue<CpuIdDeviceType>(data.DevicePathToken) == CpuIdDeviceType.DisplayAdapter
                         ? new DisplayAdaptersTileViewModel(this.services, this.sensorFactory)
                         : (DeviceViewModelBase)new CpuIdUnitViewModel(device.SerialNumber, this.services, this.sensorFactory);
-                case "dram":
-                    return new DramViewModel(device, this.services);
+                case DramsViewModel.Pid:
+                case DramsViewModel.TimingsPid:
+                    return new DramsViewModel(this.services);
                 case DramLedViewModel.Pid:
-                    return DramPathTokenParser.Instance.GetEnumValue<DramLedType>(data.DevicePathToken) == DramLedType.RgbPro
-                        ? new DramRgbProLedViewModel(device.SerialNumber, this.services, this.sensorFactory)
-                        : new DramLedViewModel(device.SerialNumber, this.services, this.sensorFactory);
+                    return new DramLedsViewModel(this.services, this.sensorFactory);
                 case "1d00":
                     return new JotunDeviceViewModel(device, this.services, this.sensorFactory);
                 case "1d00led":
                     return new JotunLedDeviceViewModel(device, this.services, this.sensorFactory);
                 case "1d01":
                     return new JotunBootloaderDeviceViewModel(device, this.services);
+                case "1d04":
+                    return new SpecOmegaLedDeviceViewModel(device, this.services, this.sensorFactory);
+                case "1d05":
+                    return new SpecOmegaBootloaderDeviceViewModel(device, this.services);
+                case "1d08":
+                case "1d0a":
+                    return new CrystalDeviceViewModel(device, this.services, this.sensorFactory);
+                // The 280X has no separate lighting part: its lighting comes as the case itself.
+                case "1d06":
+                case "1d08led":
+                case "1d0aled":
+                    return new CrystalLedDeviceViewModel(device, this.services, this.sensorFactory);
+                case "1d07":
+                case "1d09":
+                case "1d0b":
+                    return new CrystalBootloaderDeviceViewModel(device, this.services);
+                case "0c0438":
+                    return new CoolingNodeViewModel(device, this.services, this.sensorFactory);
+                case "0c0439":
+                    return new LightingNodeViewModel(device, this.services, this.sensorFactory);
+                case "0c043d":
+                    return new WhiptailViewModel(device, this.services, this.sensorFactory);
                 case "onecase":
                     return new QuareViaViewModel(device, this.services, this, this.sensorFactory, QuareViaCasePathTokenParser.Instance.GetEnumValue<QuareViaCaseSensorType>(data.DevicePathToken));
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.ProDevices;
@@ -12,6 +13,7 @@ using CyvaVan.Common.Shared.DataSerialization.ProDevices;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
+using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Common.Shared.Utils;
 
 namespace CyvaVan.Module.ProDevices.Common
@@ -72,9 +74,9 @@ namespace CyvaVan.Module.ProDevices.Common
 
         /// <summary>
         /// A request that carries only StartFirmwareUpdate switches the device to its bootloader.
-        /// Led carries 6 bytes per LED group (strip, first LED, LED count, red, green, blue) and
-        /// replaces all groups; DirectLight carries red, green and blue for each LED, from the
-        /// first, of the strip in its path.
+        /// Led carries, for strip 0 and then strip 1, the strip mode, brightness and group count,
+        /// then one marshalled LedStripGroup per group, and replaces all groups; DirectLight
+        /// carries red, green and blue for each LED, from the first, of the strip in its path.
         /// </summary>
         public void ProcessControlData(DeviceCommunicationData data)
         {
@@ -126,7 +128,8 @@ namespace CyvaVan.Module.ProDevices.Common
         }
 
         /// <summary>
-        /// Every LED group takes the colour.
+        /// Every LED group takes the colour in all its colours; a group that follows a temperature
+        /// keeps doing so, any other shows the colour steadily.
         /// </summary>
         public void SetAllLeds(IReadableSettings settings, RgbColor color)
         {
@@ -134,7 +137,10 @@ namespace CyvaVan.Module.ProDevices.Common
             {
                 foreach (var group in this.ledGroups.Values.SelectMany(g => g))
                 {
-                    group.Color = color;
+                    var stripGroup = group.Group;
+                    stripGroup.Mode = stripGroup.Mode == LedStripGroupMode.TwinkleTemperature ? stripGroup.Mode : LedStripGroupMode.Color;
+                    stripGroup.ColorFirst = stripGroup.ColorSecond = stripGroup.ColorThird = color;
+                    group.Group = stripGroup;
                 }
             }
 
@@ -170,7 +176,7 @@ namespace CyvaVan.Module.ProDevices.Common
             {
                 List<ProDeviceGroupLedCommand> groups;
                 return this.ledGroups.TryGetValue(stripIndex, out groups)
-                    ? groups.Select((g, i) => new ProDeviceColorContainer(g.Color, stripIndex, (ProDeviceLedGroupIndexType)i)).ToList()
+                    ? groups.Select((g, i) => new ProDeviceColorContainer(g.Group.ColorFirst, stripIndex, (ProDeviceLedGroupIndexType)i)).ToList()
                     : new List<ProDeviceColorContainer>();
             }
         }
@@ -189,20 +195,28 @@ namespace CyvaVan.Module.ProDevices.Common
             this.provider.RemoveFromCache(devicePath, this.LedInstanceKey);
         }
 
+        /// <summary>
+        /// A strip's groups lie one after another in GroupId order, each as long as one unit
+        /// (strip or fan) of the strip mode; a strip with nothing attached gets none.
+        /// </summary>
         private void SetGroups(byte[] bytes)
         {
+            int size = Marshal.SizeOf(typeof(LedStripGroup));
+            int offset = 0;
             lock (this.ledGroups)
             {
                 this.ledGroups.Clear();
-                for (int i = 0; i + 5 < bytes.Length; i += 6)
+                foreach (var stripIndex in new[] { ProDeviceLedStripIndexType.Index0, ProDeviceLedStripIndexType.Index1 })
                 {
-                    var stripIndex = (ProDeviceLedStripIndexType)bytes[i];
-                    if (!this.ledGroups.ContainsKey(stripIndex))
-                    {
-                        this.ledGroups[stripIndex] = new List<ProDeviceGroupLedCommand>();
-                    }
-
-                    this.ledGroups[stripIndex].Add(new ProDeviceGroupLedCommand(bytes[i + 1], bytes[i + 2], new RgbColor(bytes[i + 3], bytes[i + 4], bytes[i + 5])));
+                    var mode = (LedStripMode)bytes[offset];
+                    int count = mode == LedStripMode.NotInstalled ? 0 : bytes[offset + 2];
+                    byte length = mode.GetLedCount();
+                    this.ledGroups[stripIndex] = Enumerable.Range(0, count)
+                        .Select(i => bytes.Skip(offset + 3 + (i * size)).Take(size).ToArray().ConvertStructFromBytes<LedStripGroup>())
+                        .OrderBy(g => g.GroupId)
+                        .Select((g, i) => new ProDeviceGroupLedCommand(g) { Index = (byte)(i * length), Length = length })
+                        .ToList();
+                    offset += 3 + (bytes[offset + 2] * size);
                 }
             }
 

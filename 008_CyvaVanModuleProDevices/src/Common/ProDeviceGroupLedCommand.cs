@@ -1,29 +1,44 @@
+using System.Collections.Generic;
+using CyvaVan.Common;
 using CyvaVan.Common.Shared.Settings;
+using CyvaVan.Common.Shared.Settings.Led;
 
 namespace CyvaVan.Module.ProDevices.Common
 {
     /// <summary>
-    /// A group of neighbouring LEDs on a strip lit in one colour: the first LED, the count, then
-    /// red, green and blue.
+    /// A group of neighbouring LEDs on a strip and its effect: the first LED, the count, mode,
+    /// speed, direction, colour type, three colours (R, G, B), then three temperatures in
+    /// hundredths of a degree, high byte first.
     /// </summary>
     internal class ProDeviceGroupLedCommand
     {
-        public ProDeviceGroupLedCommand(byte index, byte length, RgbColor color)
+        public ProDeviceGroupLedCommand(LedStripGroup group)
         {
-            this.Index = index;
-            this.Length = length;
-            this.Color = color;
+            this.Group = group;
         }
 
-        public byte Index { get; private set; }
+        public byte Index { get; set; }
 
-        public byte Length { get; private set; }
+        public byte Length { get; set; }
 
-        public RgbColor Color { get; set; }
+        public LedStripGroup Group { get; set; }
 
         public byte[] ToByteArray()
         {
-            return new[] { this.Index, this.Length, this.Color.Red, this.Color.Green, this.Color.Blue };
+            var bytes = new List<byte> { this.Index, this.Length, (byte)this.Group.Mode, (byte)this.Group.Speed, (byte)this.Group.Direction, (byte)this.Group.ColorType };
+            foreach (RgbColor color in new[] { this.Group.ColorFirst, this.Group.ColorSecond, this.Group.ColorThird })
+            {
+                bytes.AddRange(color.ToByteArray());
+            }
+
+            foreach (double temp in new[] { this.Group.TempFirst, this.Group.TempSecond, this.Group.TempThird })
+            {
+                var value = new CLinkUint16((ushort)(int)(temp * 100));
+                bytes.Add(value.HighByte);
+                bytes.Add(value.LowByte);
+            }
+
+            return bytes.ToArray();
         }
     }
 }

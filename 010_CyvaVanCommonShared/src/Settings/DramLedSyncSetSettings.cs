@@ -10,6 +10,7 @@ namespace CyvaVan.Common.Shared.Settings
         public DramLedSyncSetSettings()
         {
             Mode = DramLedMode.Default;
+            Brightness = 100;
         }
 
         public DramLedSyncSetSettings(SensorInstance sensor) : this()
@@ -19,16 +20,20 @@ namespace CyvaVan.Common.Shared.Settings
 
         public DramLedMode Mode { get; set; }
 
+        /// <summary>
+        /// In percent, as the memory component takes it.
+        /// </summary>
+        public int Brightness { get; set; }
+
         public override byte[] ToBytes()
         {
             // Layout as the memory component reads it: mode, brightness, plateau and slope (both
             // the speed, as in DramLedRgbSyncSetSettings), delay, direction, sync, then one
-            // zero-based module index per sensor, taken after '#' in OriginalName. Brightness is
-            // the full level the component also starts every module with.
+            // zero-based module index per sensor, taken after '#' in OriginalName.
             var ret = new byte[7 + Sensors.Count];
 
             ret[0] = (byte)Mode;
-            ret[1] = 63;
+            ret[1] = (byte)Brightness;
             ret[2] = (byte)Speed;
             ret[3] = (byte)Speed;
             ret[4] = (byte)LedSyncDelay;
@@ -53,6 +58,7 @@ namespace CyvaVan.Common.Shared.Settings
                     LedSyncDelay = LedSyncDelay,
                     LedSpeedDirection = LedSpeedDirection,
                     Mode = Mode,
+                    Brightness = Brightness,
                     Speed = Speed
                 };
             }

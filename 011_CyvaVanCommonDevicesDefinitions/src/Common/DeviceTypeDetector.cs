@@ -59,6 +59,8 @@ namespace CyvaVan.Common.DevicesDefinitions.Common
             { "0c0440", DeviceType.Coolit },
             { "0c0441", DeviceType.Coolit },
             { "0c0442", DeviceType.Coolit },
+            { "0c0450", DeviceType.Coolit },
+            { "0c0451", DeviceType.Coolit },
             { "0c10", DeviceType.Barbuda },
             { "0c10led", DeviceType.Barbuda },
             { "0c11", DeviceType.BarbudaBootloader },

@@ -27,18 +27,29 @@ namespace CyvaVan.Tests.Core
         [Fact]
         public void TheServicesDevicesFillThePoolAndAFanModeReachesTheCooler()
         {
+            // Without the test runner's context, readings reach the pool on the connection's own
+            // threads, as they reach the client's UI thread there.
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             new DeviceMonitoringService(this.dataService, this.services.DevicesPool, new ViewModelFactory(this.services, new SensorViewModelFactory(this.services)), new DisplayAdapterComponentFactory(true), this.services);
+            SynchronizationContext.SetSynchronizationContext(previous);
 
             ConfigurableAsetekFanSensorViewModel fan = null;
             Assert.True(Until(() => (fan = this.services.DevicesPool.Devices.ToList().OfType<ValvoNiaViewModel>().SelectMany(c => c.Sensors.OfType<ConfigurableAsetekFanSensorViewModel>()).FirstOrDefault(f => f.Value > 0)) != null));
-            Assert.Contains(this.services.DevicesPool.Devices.ToList(), d => d is CyvaVan.Core.ViewModels.PSU.PowerSupplyUnitViewModel);
+            Assert.True(Until(() => this.services.DevicesPool.Devices.ToList().Any(d => d is CyvaVan.Core.ViewModels.PSU.PowerSupplyUnitViewModel)));
 
-            fan.ResetDialogData();
-            fan.DialogFanMode = ConfigurableFanMode.Max;
-            fan.SaveWithNotification();
-
+            // Other tests of the collection may have left this cooler at full speed: then the
+            // change shown is to Quiet.
             double before = fan.Value;
-            Assert.True(Until(() => fan.Value > before));
+            SetMode(fan, before < 2000 ? ConfigurableFanMode.Max : ConfigurableFanMode.Quiet);
+            Assert.True(Until(() => fan.Value != before));
+        }
+
+        private static void SetMode(ConfigurableAsetekFanSensorViewModel fan, ConfigurableFanMode mode)
+        {
+            fan.ResetDialogData();
+            fan.DialogFanMode = mode;
+            fan.SaveWithNotification();
         }
 
         public void Dispose()
@@ -49,7 +60,8 @@ namespace CyvaVan.Tests.Core
         private static bool Until(Func<bool> condition, int seconds = 15)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-            while (!condition())
+            // Readings fill the pool on the connection's threads while the test reads it.
+            while (!Try(condition))
             {
                 if (DateTime.UtcNow > end)
                 {
@@ -60,6 +72,22 @@ namespace CyvaVan.Tests.Core
             }
 
             return true;
+        }
+
+        private static bool Try(Func<bool> condition)
+        {
+            try
+            {
+                return condition();
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
         }
     }
 }

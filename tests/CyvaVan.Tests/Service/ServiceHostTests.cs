@@ -23,7 +23,8 @@ namespace CyvaVan.Tests.Service
             {
                 using (var client = await ServiceClient.Connect(host.Url))
                 {
-                    await client.ToServer.Invoke("OnShutDownService");
+                    // The reply may be lost when the host closes first.
+                    await Task.WhenAny(client.ToServer.Invoke("OnShutDownService"), Task.Delay(5000));
                 }
 
                 // A pass already running when the monitor stops still ends.
@@ -109,7 +110,9 @@ namespace CyvaVan.Tests.Service
                 {
                     try
                     {
-                        new WebClient().DownloadString(this.Url + "signalr/negotiate?clientProtocol=2.1");
+                        var request = WebRequest.Create(this.Url + "signalr/negotiate?clientProtocol=2.1");
+                        request.Timeout = 1000;
+                        request.GetResponse().Dispose();
                     }
                     catch (WebException)
                     {
@@ -128,6 +131,11 @@ namespace CyvaVan.Tests.Service
                 {
                     Process.Start("kill", File.ReadAllText(this.LockFile).Trim()).WaitForExit();
                     this.Process.WaitForExit(10000);
+                }
+
+                if (!this.Process.HasExited)
+                {
+                    this.Process.Kill();
                 }
             }
 

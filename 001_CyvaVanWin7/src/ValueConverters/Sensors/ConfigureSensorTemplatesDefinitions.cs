@@ -88,7 +88,7 @@ namespace CyvaVan.Win7.ValueConverters.Sensors
         private static readonly ReadOnlyDictionary<Type, ConfigureSensorInfo> data = new ReadOnlyDictionary<Type, ConfigureSensorInfo>(new Dictionary<Type, ConfigureSensorInfo>
         {
             { typeof(TemperatureSensorViewModel), new ConfigureSensorInfo("Icon.Temperature", Brushes.DarkOrange) },
-            { typeof(AsetekPumpSensorViewModel), new ConfigureSensorInfo("Icon.Pump", Brushes.DeepSkyBlue) },
+            { typeof(ConfigurableAsetekPumpSensorViewModel), new ConfigureSensorInfo("Icon.Pump", Brushes.DeepSkyBlue) },
             { typeof(AsetekProPumpSensorViewModel), new ConfigureSensorInfo("Icon.Pump", Brushes.DeepSkyBlue) },
             { typeof(CoolitPumpSensorViewModel), new ConfigureSensorInfo("Icon.Pump", Brushes.DeepSkyBlue) },
             { typeof(FanSpeedSensorViewModel), new ConfigureSensorInfo("Icon.Fan", Brushes.DeepSkyBlue) },

@@ -10,9 +10,9 @@ namespace CyvaVan.Win7.ValueConverters.Sensors
 
 		public override Object DoConvert(Object[] values, Object parameter)
 		{
-			// values[1] must be a boxed TemperatureSensorType. Current gets the current icon, and
+			// values[1] must be a boxed CoolitTemperatureType. Current gets the current icon, and
 			// every other type gets the temperature icon.
-			var virtualType = (TemperatureSensorType)values[1] == TemperatureSensorType.Current ? typeof(CurrentSensorViewModel) : typeof ( TemperatureSensorViewModel );
+			var virtualType = (CoolitTemperatureType)values[1] == CoolitTemperatureType.Current ? typeof(CurrentSensorViewModel) : typeof ( TemperatureSensorViewModel );
 			return ConfigureSensorTemplatesDefinitions.GetSensorIcon(virtualType);
 		}
 		#endregion

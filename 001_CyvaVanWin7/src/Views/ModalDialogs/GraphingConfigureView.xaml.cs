@@ -1,5 +1,4 @@
 using CyvaVan.Core;
-using CyvaVan.Core.ViewModels.Base;
 using CyvaVan.Core.ViewModels.ModalDialog;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using CyvaVan.Core.Models.Sensors.Status;
 using CyvaVan.Core.ViewModels;
 using CyvaVan.Core.ViewModels.ModalDialog;
 using CyvaVan.Core.ViewModels.Sensors;

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using CyvaVan.Core.MessageBoxResources;
 using CyvaVan.Core.ViewModels.ModalDialog;
 using System.Windows.Input;
 

@@ -55,6 +55,8 @@ namespace CyvaVan.Core.ViewModels.BarbudaAntigua
             set { this.Set(ref this.firmwareVersionAvailable, value); }
         }
 
+        public bool CanUpgradeFirmwareWithUsb => true;
+
         public void UpdateFirmware(string path)
         {
             this.CommonServices.DataService.SendControlData(new DeviceCommunicationData(this.InstanceKey, ProDevicePathTokenParser.Instance.CreateToken(ProDeviceControllerType.StartFirmwareUpdate), ByteDataSerializer.ConvertToBytes(path)));

@@ -112,8 +112,8 @@ namespace CyvaVan.Core.ViewModels.Coolit
         public override ISensorViewModel GetDefaultGroup()
         {
             // Returns null when the parent has no temperature sensor; throws if the parent is not
-            // a CoolitCoolerViewModel.
-            return (this.ParentDevice as CoolitCoolerViewModel).Sensors.OfType<TemperatureSensorViewModel>().FirstOrDefault();
+            // a Coolit device.
+            return (this.ParentDevice as CoolitDeviceViewModelBase).Sensors.OfType<TemperatureSensorViewModel>().FirstOrDefault();
         }
 
         protected override void FillFanModes()

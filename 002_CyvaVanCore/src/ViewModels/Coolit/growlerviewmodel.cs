@@ -53,6 +53,8 @@ namespace CyvaVan.Core.ViewModels.Coolit
       }
     }
 
+    public bool CanUpgradeFirmwareWithUsb => true;
+
     public bool HasFirmwareUpdate
     {
       get => !string.IsNullOrWhiteSpace(FirmwareVersionAvailable);

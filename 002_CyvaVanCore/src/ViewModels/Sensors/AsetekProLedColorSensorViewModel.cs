@@ -49,6 +49,19 @@ namespace CyvaVan.Core.ViewModels.Sensors
             private set { this.Set(ref this.dialogSettings, value); }
         }
 
+        /// <summary>
+        /// The number of colours the edited mode cycles through.
+        /// </summary>
+        public int DialogNumberOfColors
+        {
+            get { return this.DialogSettings.NumberOfColors; }
+            set
+            {
+                this.DialogSettings.NumberOfColors = (byte)value;
+                this.RaisePropertyChanged();
+            }
+        }
+
         public void UpdateValue()
         {
             this.Value = this.MainLed;

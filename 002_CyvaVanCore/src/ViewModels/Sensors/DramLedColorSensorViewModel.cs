@@ -41,7 +41,7 @@ namespace CyvaVan.Core.ViewModels.Sensors
         {
             base.InternalResetDialogData();
             DramLedSyncSetSettings current = this.CurrentLedSettings;
-            this.DialogSettings = new DramLedSyncSetSettings { Sensors = current.Sensors, Mode = current.Mode, Speed = current.Speed, LedSyncDelay = current.LedSyncDelay, LedSpeedDirection = current.LedSpeedDirection, IsSync = current.IsSync };
+            this.DialogSettings = new DramLedSyncSetSettings { Sensors = current.Sensors, Mode = current.Mode, Brightness = current.Brightness, Speed = current.Speed, LedSyncDelay = current.LedSyncDelay, LedSpeedDirection = current.LedSpeedDirection, IsSync = current.IsSync };
         }
 
         protected override void InternalSaveDialogData()

@@ -28,5 +28,22 @@ namespace CyvaVan.Common.Shared.Settings.Led
                     return 0;
             }
         }
+
+        /// <summary>
+        /// The number of separately lit parts of one unit: an LL fan has an outer and an inner
+        /// ring, any other attached unit one part; 0 when nothing is attached.
+        /// </summary>
+        public static int GetLedPartCount(LedStripMode mode)
+        {
+            switch (mode)
+            {
+                case LedStripMode.Disconnected:
+                    return 0;
+                case LedStripMode.RGBLedLlFan:
+                    return 2;
+                default:
+                    return 1;
+            }
+        }
     }
 }

@@ -14,5 +14,7 @@ namespace CyvaVan.Core.ViewModels.BarbudaAntigua.Antigua
         {
             this.Title = "AntiguaLedDevice.Title";
         }
+
+        public bool CanUpgradeFirmwareWithUsb => true;
     }
 }

@@ -15,6 +15,12 @@ namespace CyvaVan.Core.ViewModels.BarbudaAntigua.Barbuda
             this.SensorsCollection = new DeviceSensorCollection<BarbudaSensorID>(this, new BarbudaSensorCollectionComponent(factory));
         }
 
+        /// <summary>
+        /// The update has no way to flash the running controller; new firmware goes in only
+        /// through its bootloader.
+        /// </summary>
+        public bool CanUpgradeFirmwareWithUsb => false;
+
         public void UpdateFanState(BarbudaFanSensorViewModel fan)
         {
             this.SendFanSettings(fan.CurrentFanSettings, (fan.Group as BarbudaTempSensorViewModel)?.SensorId.TempIndex);

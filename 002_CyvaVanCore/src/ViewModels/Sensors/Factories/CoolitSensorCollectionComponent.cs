@@ -48,7 +48,7 @@ namespace CyvaVan.Core.ViewModels.Sensors.Factories
             }
 
             ISensorViewModel sensor = this.factory.CreateCoolitSensorViewModel(device, id, name);
-            var cooler = (CoolitCoolerViewModel)device;
+            var cooler = (CoolitDeviceViewModelBase)device;
             switch (sensor)
             {
                 case CoolitFanSensorViewModel fan:

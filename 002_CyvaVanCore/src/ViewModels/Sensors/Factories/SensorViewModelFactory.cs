@@ -89,7 +89,9 @@ namespace CyvaVan.Core.ViewModels.Sensors.Factories
             switch (id.SensorType)
             {
                 case CoolitSensorType.FanRpm:
-                    return new CoolitFanSensorViewModel(id, device, name, this.services);
+                    return device is WhiptailViewModel ? new WhiptailFanSensorViewModel(id, device, name, this.services)
+                        : device is CoolingNodeViewModel ? new CoolingNodeFanSensorViewModel(id, device, name, this.services)
+                        : new CoolitFanSensorViewModel(id, device, name, this.services);
                 case CoolitSensorType.PumpRpm:
                     return new CoolitPumpSensorViewModel(id, device, name, this.services);
                 case CoolitSensorType.Temperature:

@@ -90,6 +90,13 @@ namespace CyvaVan.Core.ViewModels.Sensors.Fans
             get { return 100; }
         }
 
+        /// <summary>
+        /// The range of the curve chart's speed axis.
+        /// </summary>
+        public virtual int MaxChartValue => this.MaxPercentage;
+
+        public virtual int MinChartValue => this.MinPercentage;
+
         public virtual FanSensorChartDataPoint LeftBottomPoint
         {
             get

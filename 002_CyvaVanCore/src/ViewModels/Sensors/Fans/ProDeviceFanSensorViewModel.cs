@@ -37,12 +37,5 @@ namespace CyvaVan.Core.ViewModels.Sensors.Fans
                 this.IsDetecting = false;
             }
         }
-
-        /// <summary>
-        /// The range of the curve chart's speed axis.
-        /// </summary>
-        public virtual int MaxChartValue => this.MaxPercentage;
-
-        public virtual int MinChartValue => this.MinPercentage;
     }
 }
