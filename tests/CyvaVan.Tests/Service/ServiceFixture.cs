@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -13,6 +14,7 @@ using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Utils;
 using CyvaVan.Service;
 using Microsoft.AspNet.SignalR.Client;
+using Microsoft.AspNet.SignalR.Client.Http;
 using Microsoft.AspNet.SignalR.Client.Transports;
 using Newtonsoft.Json;
 using Xunit;
@@ -114,7 +116,7 @@ namespace CyvaVan.Tests.Service
         public static async Task<ServiceClient> Connect(string url)
         {
             var client = new ServiceClient(url);
-            await client.connection.Start(new LongPollingTransport());
+            await client.connection.Start(new LongPollingTransport(new PlainHttpClient()));
             return client;
         }
 
@@ -154,6 +156,18 @@ namespace CyvaVan.Tests.Service
         public void Dispose()
         {
             this.connection.Dispose();
+        }
+
+        /// <summary>
+        /// Mono's request scheduler behind the default (web request) handler can deadlock when a
+        /// poll and a send start together; the plain handler sends on its own sockets.
+        /// </summary>
+        private sealed class PlainHttpClient : DefaultHttpClient
+        {
+            protected override HttpMessageHandler CreateHandler()
+            {
+                return new HttpClientHandler();
+            }
         }
     }
 }
