@@ -163,6 +163,32 @@ namespace CyvaVan.Tests.Service
         }
 
         /// <summary>
+        /// An alert's device actions reach every cooler: its fans to full, its LED to the colour.
+        /// </summary>
+        [Fact]
+        public async Task OnAlertSensor_SetsAllFansToFullAndAllLedsToTheAlertsColour()
+        {
+            var cooler = new DeviceInstance("0c07", "1b1c", "mock2");
+            var sensor = new SensorInstance(new DeviceInstance("0c09", "1b1c", "mock4"), "Fan");
+            var red = new RgbColor(255, 0, 0);
+            using (var client = await ServiceClient.Connect(this.service.Url))
+            {
+                await client.ToServer.Invoke("OnData", CoolerFanMode(cooler, ValvoNiaFanMode.Quiet));
+                Assert.True(ServiceClient.Arrives(client.Data, d => CoolerFan(d, cooler) == 700));
+
+                this.service.Settings.SaveNotificationSettings(new SensorNotificationData(sensor) { IsMinEnabled = true, MinValue = 5000, IsSetAllFans100Percents = true, IsTriggerAllLeds = true, LedColor = red });
+                await client.ToServer.Invoke("OnSettingsChanged");
+
+                Assert.True(ServiceClient.Arrives(client.Data, d => CoolerFan(d, cooler) == 2000));
+                Assert.True(ServiceClient.Arrives(client.Data, d => d.DeviceInfo == cooler && Is(d, ValvoNiaPathTokenParser.Instance, ValvoNiaSensorType.LedColor) && d.Data.SequenceEqual(red.ToByteArray())));
+
+                this.service.Settings.SaveNotificationSettings(new SensorNotificationData(sensor));
+                await client.ToServer.Invoke("OnSettingsChanged");
+                await client.ToServer.Invoke("OnResetAlertState", this.service.Settings.CurrentProfile);
+            }
+        }
+
+        /// <summary>
         /// The notification rules: below the minimum alerts as above the maximum does, and an
         /// alert's actions (here the run-file request) run once per sensor until a reset.
         /// </summary>
