@@ -28,11 +28,6 @@ namespace CyvaVan.Win7.Controls
             return (bool)element.GetValue(CanBeDraggedProperty);
         }
 
-        public static void SetCanBeDragged(UIElement element, bool value)
-        {
-            element.SetValue(CanBeDraggedProperty, value);
-        }
-
         public double StepX { get; set; }
 
         public double StepY { get; set; }

@@ -29,10 +29,7 @@ namespace CyvaVan.Common.Shared.DevicesData
                 case ConfigurableFanMode.FixedRpm:
                     return Create(settings.Sensor.ParentDevice, ValvoNiaProCommandType.FanSpeedControlRPM, new[] { fanIndex }.Concat(BitConverter.GetBytes((ushort)settings.Speed)).ToArray());
                 default:
-                    CoolerFanProfile.SetPoints points = GetPoints(settings);
-                    IEnumerable<byte> temps = SevenPoints(points.Temp.Select(MathUtil.RoundToByte));
-                    IEnumerable<byte> speeds = SevenPoints(points.Fan.Select(f => (byte)f));
-                    return Create(settings.Sensor.ParentDevice, ValvoNiaProCommandType.TemperatureChart, new[] { fanIndex }.Concat(temps).Concat(speeds).ToArray());
+                    return Create(settings.Sensor.ParentDevice, ValvoNiaProCommandType.TemperatureChart, new[] { fanIndex }.Concat(CurveBytes(GetPoints(settings))).ToArray());
             }
         }
 
@@ -75,9 +72,7 @@ namespace CyvaVan.Common.Shared.DevicesData
         /// </summary>
         public static DeviceCommunicationData CreateFanDefaultCurveCommunicationData(DeviceInstance device)
         {
-            CoolerFanProfile.SetPoints points = ValvoNiaPoints.Default;
-            IEnumerable<byte> curve = SevenPoints(points.Temp.Select(MathUtil.RoundToByte)).Concat(SevenPoints(points.Fan.Select(f => (byte)f)));
-            return Create(device, ValvoNiaProCommandType.SafetyProfile, new byte[] { 60, 50, 55, 45 }.Concat(curve).ToArray());
+            return Create(device, ValvoNiaProCommandType.SafetyProfile, new byte[] { 60, 50, 55, 45 }.Concat(CurveBytes(ValvoNiaPoints.Default)).ToArray());
         }
 
         private static CoolerFanProfile.SetPoints GetPoints(ConfigurableFanSetting settings)
@@ -95,6 +90,14 @@ namespace CyvaVan.Common.Shared.DevicesData
                 default:
                     return ValvoNiaPoints.Default;
             }
+        }
+
+        /// <summary>
+        /// The curve's seven temperatures, then its seven speeds.
+        /// </summary>
+        private static IEnumerable<byte> CurveBytes(CoolerFanProfile.SetPoints points)
+        {
+            return SevenPoints(points.Temp.Select(MathUtil.RoundToByte)).Concat(SevenPoints(points.Fan.Select(f => (byte)f)));
         }
 
         /// <summary>

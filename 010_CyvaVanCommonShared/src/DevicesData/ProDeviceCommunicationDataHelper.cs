@@ -69,7 +69,7 @@ namespace CyvaVan.Common.Shared.DevicesData
                 var groups = new List<LedStripGroupSettings>();
                 for (int i = 0; i < general.StripGroupIdentifiers.Count; i++)
                 {
-                    var groupSensor = new SensorInstance(device, $"{name}-{i + 1}", general.StripGroupIdentifiers[i]);
+                    var groupSensor = new SensorInstance(device, LedStripNamingRule.GetName(name, i + 1), general.StripGroupIdentifiers[i]);
                     groups.Add(settings.GetLedStripGroupSettings(groupSensor) ?? new LedStripGroupSettings(groupSensor));
                 }
 
