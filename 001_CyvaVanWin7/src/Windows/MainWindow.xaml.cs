@@ -39,7 +39,7 @@ namespace CyvaVan.Win7.Windows
         }
 
         /// <summary>
-        /// Opens the home tab; a launch at Windows start-up starts minimized.
+        /// Opens the home tab and checks for updates; a launch at Windows start-up starts minimized.
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
@@ -49,6 +49,7 @@ namespace CyvaVan.Win7.Windows
             }
 
             ViewModelLocator.Container.Get<INavigationService>().NavigateTo("Home", null);
+            _ = ((MainWindowViewModel)DataContext).CheckUpdatesAtStart();
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Utils;
 using CyvaVan.Core.ViewModels.ModalDialog;
@@ -14,10 +15,12 @@ namespace CyvaVan.Core.ViewModels
     public class MainWindowViewModel
     {
         private readonly IAppCommonServices services;
+        private readonly SoftwareUpdateService updates;
 
         public MainWindowViewModel(IAppCommonServices services, SoftwareUpdateService updates)
         {
             this.services = services;
+            this.updates = updates;
             this.Profiles = new List<ProfileMenuViewModel> { new ProfileMenuViewModel(services) };
             this.AboutOpen = new RelayCommand(() => services.DialogService.ShowDialog("About"));
             this.SettingsOpen = new RelayCommand(() => services.DialogService.ShowDialog("Settings"));
@@ -37,6 +40,17 @@ namespace CyvaVan.Core.ViewModels
         public RelayCommand CheckUpdatesOpen { get; }
 
         public RelayCommand DevicesUpdatesOpen { get; }
+
+        /// <summary>
+        /// At start-up, offers a newer program unless the user chose never to check.
+        /// </summary>
+        public async Task CheckUpdatesAtStart()
+        {
+            if (await this.updates.CheckNeedUpdate())
+            {
+                await this.services.DialogService.ShowDialog("UpdatesAvailable", new UpdatesAvailableViewModel(this.updates));
+            }
+        }
 
         /// <summary>
         /// Closes the connection to the service before the program ends.

@@ -4,6 +4,7 @@ using CyvaVan.Core.Services;
 using CyvaVan.Core.ViewModels.Sensors;
 using GalaSoft.MvvmLight;
 using Newtonsoft.Json;
+using Ninject;
 
 namespace CyvaVan.Core.ViewModels.ModalDialog
 {
@@ -60,6 +61,7 @@ namespace CyvaVan.Core.ViewModels.ModalDialog
             settings.ClinkSettings = this.DialogSettings;
             settings.LogFilePath = this.DialogLoggingFolder;
             settings.LoggingInterval = this.DialogLoggingInterval;
+            (ViewModelLocator.Container.TryGet(typeof(ILoggingService)) as ILoggingService)?.UpdateSettings();
             if (old.IsInCelcius != this.DialogSettings.IsInCelcius)
             {
                 foreach (TemperatureSensorViewModel temperature in SensorViewModelPool.Instance.Sensors.Data.OfType<TemperatureSensorViewModel>())

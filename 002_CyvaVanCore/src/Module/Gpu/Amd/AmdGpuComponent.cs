@@ -1,3 +1,4 @@
+// Stands in for the display vendor's adapter library: it is not here, so no adapter is found.
 using CyvaVan.Common.Shared.DevicesData;
 
 namespace CyvaVan.Module.Gpu.Amd
