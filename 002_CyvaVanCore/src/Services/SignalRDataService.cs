@@ -1,7 +1,6 @@
 using System;
 using System.Reactive;
 using System.Reactive.Subjects;
-using System.Threading;
 using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.DevicesData;
@@ -15,8 +14,8 @@ namespace CyvaVan.Core.Services
 {
     /// <summary>
     /// Talks to the service's hubs under &lt;url&gt;/signalr with the long-polling transport. Pushes
-    /// arrive on the synchronization context Start ran on (the UI thread in the client), so view
-    /// models may change their collections from them.
+    /// arrive through the given dispatcher (the UI thread in the client), so view models may
+    /// change their collections from them; without one, on the connection's threads.
     /// </summary>
     public class SignalRDataService : IDataService, IDisposable
     {
@@ -26,6 +25,7 @@ namespace CyvaVan.Core.Services
 
         private readonly ILog logger;
         private readonly string url;
+        private readonly IDispatcher dispatcher;
         private readonly ISubject<DeviceCommunicationData> data = Subject.Synchronize(new Subject<DeviceCommunicationData>());
         private readonly ISubject<DeviceCommunicationData> ledColors = Subject.Synchronize(new Subject<DeviceCommunicationData>());
         private readonly ISubject<DeviceChangedEventArgs> deviceChanges = Subject.Synchronize(new Subject<DeviceChangedEventArgs>());
@@ -35,13 +35,13 @@ namespace CyvaVan.Core.Services
         private readonly ISubject<Unit> queries = Subject.Synchronize(new Subject<Unit>());
         private HubConnection connection;
         private IHubProxy clientToServer;
-        private SynchronizationContext context;
         private bool started;
         private bool disposed;
 
-        public SignalRDataService(string url)
+        public SignalRDataService(string url, IDispatcher dispatcher = null)
         {
             this.url = url;
+            this.dispatcher = dispatcher;
             this.logger = this.CreateLogger();
         }
 
@@ -73,7 +73,6 @@ namespace CyvaVan.Core.Services
                 }
 
                 this.started = true;
-                this.context = SynchronizationContext.Current;
             }
 
             Task.Run(this.Connect);
@@ -178,13 +177,13 @@ namespace CyvaVan.Core.Services
                 return;
             }
 
-            if (this.context == null)
+            if (this.dispatcher == null)
             {
                 Array.ForEach(items, subject.OnNext);
             }
             else
             {
-                this.context.Post(state => Array.ForEach(items, subject.OnNext), null);
+                this.dispatcher.Invoke(() => Array.ForEach(items, subject.OnNext));
             }
         }
     }

@@ -17,12 +17,13 @@ namespace CyvaVan.Core.ViewModels
 
         /// <summary>
         /// Binds the core's services; the service is reached at the given URL, or at its default
-        /// one. Nothing connects before DeviceMonitoringService is resolved.
+        /// one. Nothing connects before DeviceMonitoringService is resolved; the data service is
+        /// made then too, with the dispatcher the client binds after this.
         /// </summary>
         public static void Startup(string serviceUrl = null)
         {
             Container.Bind<IAppCommonServices>().ToConstant(new AppCommonServices(Container));
-            Container.Bind<IDataService>().ToConstant(new SignalRDataService(serviceUrl ?? CommunicationDefinitions.ServiceUrl));
+            Container.Bind<IDataService>().ToMethod(context => new SignalRDataService(serviceUrl ?? CommunicationDefinitions.ServiceUrl, Container.TryGet(typeof(IDispatcher)) as IDispatcher)).InSingletonScope();
             Container.Bind<DeviceViewModelsPool>().ToSelf().InSingletonScope();
             Container.Bind<SensorViewModelFactory>().ToSelf().InSingletonScope();
             Container.Bind<ViewModelFactory>().ToSelf().InSingletonScope();

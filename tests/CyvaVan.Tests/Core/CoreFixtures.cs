@@ -87,6 +87,25 @@ namespace CyvaVan.Tests.Core
         public CaseImageSettings CaseImage { get; set; }
     }
 
+    /// <summary>
+    /// The client's UI thread: one action at a time, and Inside is true on the thread running it.
+    /// </summary>
+    internal class TestDispatcher : IDispatcher
+    {
+        [ThreadStatic]
+        public static bool Inside;
+
+        public void Invoke(Action action)
+        {
+            lock (this)
+            {
+                Inside = true;
+                action();
+                Inside = false;
+            }
+        }
+    }
+
     internal class KeyStrings : IStringProvider
     {
         public string GetString(object key) => key.ToString();

@@ -5,7 +5,6 @@ using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Services.Devices;
 using CyvaVan.Core.ViewModels;
-using CyvaVan.Core.ViewModels.Sensors.Factories;
 using CyvaVan.Core.ViewModels.Sensors.Fans;
 using CyvaVan.Tests.Service;
 using Xunit;
@@ -15,28 +14,32 @@ namespace CyvaVan.Tests.Core
     [Collection("Service")]
     public sealed class ServiceConnectionTests : IDisposable
     {
-        private readonly SignalRDataService dataService;
         private readonly IAppCommonServices services;
 
+        /// <summary>
+        /// The client's container, bound as the client binds it.
+        /// </summary>
         public ServiceConnectionTests(ServiceFixture service)
         {
-            this.dataService = new SignalRDataService(service.Url);
-            this.services = CoreFixtures.Services(this.dataService);
+            ViewModelLocator.Startup(service.Url);
+            ViewModelLocator.Container.Bind<IDispatcher>().ToConstant(new TestDispatcher());
+            ViewModelLocator.Container.Bind<IAppSettings>().ToConstant(new TestSettings());
+            ViewModelLocator.Container.Bind<IStringProvider>().ToConstant(new KeyStrings());
+            ViewModelLocator.Container.Bind<DisplayAdapterComponentFactory>().ToConstant(new DisplayAdapterComponentFactory(true));
+            this.services = ViewModelLocator.CommonServices;
         }
 
         [Fact]
-        public void TheServicesDevicesFillThePoolAndAFanModeReachesTheCooler()
+        public void TheServicesDevicesFillThePoolOnTheUiThreadAndAFanModeReachesTheCooler()
         {
-            // Without the test runner's context, readings reach the pool on the connection's own
-            // threads, as they reach the client's UI thread there.
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            new DeviceMonitoringService(this.dataService, this.services.DevicesPool, new ViewModelFactory(this.services, new SensorViewModelFactory(this.services)), new DisplayAdapterComponentFactory(true), this.services);
-            SynchronizationContext.SetSynchronizationContext(previous);
+            bool offUiThread = false;
+            this.services.DevicesPool.Devices.CollectionChanged += (sender, e) => offUiThread |= !TestDispatcher.Inside;
+            ViewModelLocator.Container.Get<DeviceMonitoringService>();
 
             ConfigurableAsetekFanSensorViewModel fan = null;
             Assert.True(Until(() => (fan = this.services.DevicesPool.Devices.ToList().OfType<ValvoNiaViewModel>().SelectMany(c => c.Sensors.OfType<ConfigurableAsetekFanSensorViewModel>()).FirstOrDefault(f => f.Value > 0)) != null));
             Assert.True(Until(() => this.services.DevicesPool.Devices.ToList().Any(d => d is CyvaVan.Core.ViewModels.PSU.PowerSupplyUnitViewModel)));
+            Assert.False(offUiThread);
 
             // Other tests of the collection may have left this cooler at full speed: then the
             // change shown is to Quiet.
@@ -54,13 +57,14 @@ namespace CyvaVan.Tests.Core
 
         public void Dispose()
         {
-            this.dataService.Dispose();
+            ((IDisposable)this.services.DataService).Dispose();
         }
 
         private static bool Until(Func<bool> condition, int seconds = 15)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-            // Readings fill the pool on the connection's threads while the test reads it.
+            // Readings fill the pool on the connection's threads, through the dispatcher, while
+            // the test reads it.
             while (!Try(condition))
             {
                 if (DateTime.UtcNow > end)
