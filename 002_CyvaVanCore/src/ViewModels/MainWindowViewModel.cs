@@ -21,7 +21,11 @@ namespace CyvaVan.Core.ViewModels
             this.Profiles = new List<ProfileMenuViewModel> { new ProfileMenuViewModel(services) };
             this.AboutOpen = new RelayCommand(() => services.DialogService.ShowDialog("About"));
             this.SettingsOpen = new RelayCommand(() => services.DialogService.ShowDialog("Settings"));
-            this.ManageProfilesOpen = new RelayCommand(() => services.DialogService.ShowDialog("ManageProfiles", new ManageProfilesViewModel(services)));
+            this.ManageProfilesOpen = new RelayCommand(async () =>
+            {
+                await services.DialogService.ShowDialog("ManageProfiles", new ManageProfilesViewModel(services));
+                this.Profiles[0].Load(null);
+            });
             this.CheckUpdatesOpen = new RelayCommand(() => services.DialogService.ShowDialog("CheckForUpdates", new CheckUpdateViewModel(updates, services)));
             this.DevicesUpdatesOpen = new RelayCommand(() => services.DialogService.ShowDialog("CheckDevicesUpdates", new CheckDevicesUpdatesViewModel(services)));
         }
@@ -47,7 +51,8 @@ namespace CyvaVan.Core.ViewModels
         }
 
         /// <summary>
-        /// The profiles to pick from, in their order; the list follows every change of profile.
+        /// The profiles to pick from, in their order; the list follows every change of profile and
+        /// every visit to the Manage profiles dialog.
         /// </summary>
         public class ProfileMenuViewModel
         {
@@ -62,7 +67,7 @@ namespace CyvaVan.Core.ViewModels
 
             public SnapshotCollection<ProfileViewModel> Profiles { get; } = new SnapshotCollection<ProfileViewModel>();
 
-            private void Load(string profile)
+            public void Load(string profile)
             {
                 this.Profiles.Clear();
                 foreach (var settings in this.services.AppSettings.GetProfiles().OrderBy(p => p.Order))

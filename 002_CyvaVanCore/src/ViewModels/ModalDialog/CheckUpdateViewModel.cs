@@ -21,20 +21,17 @@ namespace CyvaVan.Core.ViewModels.ModalDialog
         }
 
         /// <summary>
-        /// Null while the check runs.
+        /// The string key of the check's result; empty while the check runs.
         /// </summary>
-        public UpdatesService.SoftwareUpdatesStatus? Status
-        {
-            get { return this.status; }
-            private set { this.Set(ref this.status, value); }
-        }
+        public string Status => this.status?.ToString() ?? string.Empty;
 
         public Task Completion { get; }
 
         private async Task Check()
         {
-            this.Status = await this.updates.GetUpdatesAvailability();
-            if (this.Status == UpdatesService.SoftwareUpdatesStatus.Available)
+            this.status = await this.updates.GetUpdatesAvailability();
+            this.RaisePropertyChanged(nameof(this.Status));
+            if (this.status == UpdatesService.SoftwareUpdatesStatus.Available)
             {
                 await this.services.DialogService.ShowDialog("UpdatesAvailable", new UpdatesAvailableViewModel(this.updates));
             }
