@@ -3,6 +3,7 @@ using System.Net;
 using System.Threading.Tasks;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.ViewModels;
+using CyvaVan.Core.ViewModels.ModalDialog;
 using Xunit;
 
 namespace CyvaVan.Tests.Core
@@ -27,6 +28,17 @@ namespace CyvaVan.Tests.Core
             settings.IsNeverCheckUpdates = false;
             await window.CheckUpdatesAtStart();
             Assert.Equal(1, this.requests);
+        }
+
+        [Fact]
+        public async Task TheCheckForUpdatesDialogShowsAStringKeyWhileItChecksAndAfter()
+        {
+            var check = new CheckUpdateViewModel(new SoftwareUpdateService(new TestSettings()), CoreFixtures.Services(new FakeDataService()));
+            Assert.Equal(string.Empty, check.Status);
+
+            // The update server's name does not resolve here.
+            await check.Completion;
+            Assert.Equal("ErrorChecking", check.Status);
         }
 
         public WebRequest Create(Uri uri)
