@@ -1,7 +1,8 @@
-// Stands in for Telerik.Windows.Controls.RadNumericUpDown: a nullable Value kept between Minimum and Maximum, raising ValueChanged.
+// Stands in for Telerik.Windows.Controls.RadNumericUpDown: a nullable Value kept between Minimum and Maximum, raising ValueChanged, edited in its template (Themes/Generic.xaml).
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace Telerik.Windows.Controls
 {
@@ -23,6 +24,11 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty IsEditableProperty =
             DependencyProperty.Register("IsEditable", typeof(bool), typeof(RadNumericUpDown),
                 new PropertyMetadata(true));
+
+        static RadNumericUpDown()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(RadNumericUpDown), new FrameworkPropertyMetadata(typeof(RadNumericUpDown)));
+        }
 
         public event EventHandler<RadRangeBaseValueChangedEventArgs> ValueChanged;
 
@@ -57,6 +63,25 @@ namespace Telerik.Windows.Controls
         {
             get => (bool)GetValue(IsEditableProperty);
             set => SetValue(IsEditableProperty, value);
+        }
+
+        /// <summary>
+        /// The template's "increase" and "decrease" buttons step the value by one; an empty value
+        /// steps from zero.
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            this.Step("increase", 1);
+            this.Step("decrease", -1);
+        }
+
+        private void Step(string part, double change)
+        {
+            if (this.GetTemplateChild(part) is ButtonBase button)
+            {
+                button.Click += (sender, e) => this.SetCurrentValue(ValueProperty, (this.Value ?? 0) + change);
+            }
         }
 
         private static void OnRangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
