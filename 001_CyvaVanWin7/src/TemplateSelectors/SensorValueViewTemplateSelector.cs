@@ -38,7 +38,7 @@ namespace CyvaVan.Win7.TemplateSelectors
             {
                 return LedStripSingleLedTileTemplate;
             }
-            else if (item is LedStripSensorViewModelBase)
+            else if (item is LedStripGroupViewModel)
             {
                 // The look depends on the parent's dialog strip mode, not only on the item's type,
                 // so items of one type can get different tiles.

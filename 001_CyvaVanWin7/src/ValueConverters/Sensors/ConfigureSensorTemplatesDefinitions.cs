@@ -95,6 +95,7 @@ namespace CyvaVan.Win7.ValueConverters.Sensors
             { typeof(LedColorSensorViewModelBase), new ConfigureSensorInfo("Icon.Led", Brushes.DarkGray) },
             { typeof(LedStripSensorViewModelBase), new ConfigureSensorInfo("Icon.Led", Brushes.DarkGray) },
             { typeof(LoadSensorViewModel), new ConfigureSensorInfo("Icon.Chip", Brushes.DarkGray) },
+            { typeof(DramTimingsSensorViewModel), new ConfigureSensorInfo("Icon.Chip", Brushes.DarkGray) },
             { typeof(FanPwmSensorViewModel), new ConfigureSensorInfo("Icon.Chip", Brushes.DarkGray) },
             { typeof(VoltageSensorViewModel), new ConfigureSensorInfo("Icon.Flash", Brushes.DarkGray) },
             { typeof(CurrentSensorViewModel), new ConfigureSensorInfo("Icon.Current", Brushes.DarkGray) },
