@@ -1,6 +1,5 @@
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Utils;
-using CyvaVan.Core.ViewModels.ModalDialog;
 using CyvaVan.Core.ViewModels.Sensors;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
@@ -26,14 +25,13 @@ namespace CyvaVan.Core.ViewModels
 
         public RelayCommand ChooseCaseImageCommand { get; }
 
+        /// <summary>
+        /// The dialog keeps its own view model and saves the choice itself on OK.
+        /// </summary>
         private async void ChooseCaseImage()
         {
-            var chooser = new ChooseCaseImageViewModel(this.services);
-            if (await this.services.DialogService.ShowDialog("ChooseCaseImage", chooser))
-            {
-                chooser.Save();
-                this.RaisePropertyChanged(nameof(this.CaseImage));
-            }
+            await this.services.DialogService.ShowDialog("ChooseCaseImage");
+            this.RaisePropertyChanged(nameof(this.CaseImage));
         }
     }
 }
