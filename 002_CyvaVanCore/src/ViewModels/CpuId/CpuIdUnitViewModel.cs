@@ -6,6 +6,7 @@ using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.CpuId;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Core.Services;
+using CyvaVan.Core.ViewModels.CpuId.Tiles;
 using CyvaVan.Core.ViewModels.Sensors;
 using CyvaVan.Core.ViewModels.Sensors.Factories;
 using CyvaVan.Core.ViewModels.Sensors.Fans;
@@ -16,7 +17,7 @@ namespace CyvaVan.Core.ViewModels.CpuId
     /// One piece of the computer the hardware monitor reads (processor, mainboard, drive, ...).
     /// Each reading carries its sensor's name after the value.
     /// </summary>
-    public class CpuIdUnitViewModel : DeviceWithCollectionViewModelBase, ISensorCollectionComponent<string>
+    public class CpuIdUnitViewModel : DeviceWithCollectionViewModelBase, ISensorCollectionComponent<string>, ICpuIdTileViewModel
     {
         public const string Pid = "cpuid";
 

@@ -13,7 +13,7 @@ namespace CyvaVan.Core.ViewModels.CpuId.Tiles
     /// One tile for all pieces of some kinds, such as every display adapter; each piece keeps its
     /// own view model.
     /// </summary>
-    public abstract class CpuIdComplexTileViewModel : DeviceViewModelBase, ICpuIdTileViewModel
+    public abstract class CpuIdComplexTileViewModel : DeviceViewModelBase
     {
         private readonly SensorViewModelFactory factory;
 

@@ -1,7 +1,7 @@
 namespace CyvaVan.Core.ViewModels.CpuId.Tiles
 {
     /// <summary>
-    /// A tile that gathers pieces the hardware monitor reads.
+    /// The tile of one piece the hardware monitor reads, with its sensors.
     /// </summary>
     public interface ICpuIdTileViewModel
     {

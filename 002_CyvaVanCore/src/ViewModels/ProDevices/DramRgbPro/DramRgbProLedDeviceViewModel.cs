@@ -181,6 +181,8 @@ namespace CyvaVan.Core.ViewModels.ProDevices.DramRgbPro
         public void AddNewGroup()
         {
             ((DramRgbProLedStripSensorViewModel)Led1).AddNewGroup();
+            // Expanding waits for the first group.
+            ExpandCommand.RaiseCanExecuteChanged();
 
             // A group is auto-selected only when the first one has just been added, so the
             // existing selection is kept otherwise.
