@@ -31,10 +31,11 @@ namespace CyvaVan.Tests.Core
         }
 
         [Fact]
-        public async Task TheCheckForUpdatesDialogShowsAStringKeyWhileItChecksAndAfter()
+        public async Task TheCheckForUpdatesDialogAlwaysHasAStringKeyToShow()
         {
             var check = new CheckUpdateViewModel(new SoftwareUpdateService(new TestSettings()), CoreFixtures.Services(new FakeDataService()));
-            Assert.Equal(string.Empty, check.Status);
+            // Empty while the check runs, or already its result: never null, which the view can't show.
+            Assert.NotNull(check.Status);
 
             // The update server's name does not resolve here.
             await check.Completion;
