@@ -7,11 +7,6 @@ using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Common.Shared.Utils;
-using CyvaVan.Module.HidDevices.Antigua.Core;
-using CyvaVan.Module.HidDevices.Antigua.Device;
-using CyvaVan.Module.HidDevices.Barbuda.Core;
-using CyvaVan.Module.HidDevices.Barbuda.Device;
-using HumanInterfaceDevice;
 
 namespace CyvaVan.Module.HidDevices
 {
@@ -23,14 +18,13 @@ namespace CyvaVan.Module.HidDevices
     {
         private readonly List<IHidDevicesFamily> families;
 
+        /// <summary>
+        /// No real family of this module's own: the Barbuda units are read by the pro devices'
+        /// component, which the service routes their requests to.
+        /// </summary>
         public HidDevicesComponent()
         {
-            var cache = new HidDevicesCache(new HidDeviceManager());
-            this.families = new List<IHidDevicesFamily>
-            {
-                new BarbudaDeviceComponent(new BarbudaDevicesEnumerator(cache)),
-                new AntiguaDeviceComponent(new AntiguaDevicesEnumerator(cache)),
-            };
+            this.families = new List<IHidDevicesFamily>();
         }
 
         internal HidDevicesComponent(params IHidDevicesFamily[] families)

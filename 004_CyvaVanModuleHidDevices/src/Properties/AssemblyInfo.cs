@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("CyvaVan.Tests")]
+[assembly: InternalsVisibleTo("CyvaVan.Module.ProDevices")]

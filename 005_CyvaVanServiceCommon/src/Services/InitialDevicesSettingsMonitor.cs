@@ -41,6 +41,11 @@ namespace CyvaVan.Service.Common.Services
         private readonly HashSet<DeviceInstance> handledDevices = new HashSet<DeviceInstance>();
 
         /// <summary>
+        /// The profile whose settings the handled devices were given.
+        /// </summary>
+        private string handledProfile;
+
+        /// <summary>
         /// Holds DIMM sensors, named "DIMM #n" with n counted from one, that were covered by an
         /// earlier DRAM LED send. One send may cover several modules, so later data for those
         /// modules is ignored.
@@ -82,6 +87,13 @@ namespace CyvaVan.Service.Common.Services
         /// <param name="communicationData">Communication Data</param>
         public void Visit(DeviceCommunicationData[] communicationData)
         {
+            // After a switch to another profile every device is given that profile's settings.
+            if (this.handledProfile != this.settingsSource.CurrentProfile)
+            {
+                this.handledProfile = this.settingsSource.CurrentProfile;
+                this.ClearHandledDevices();
+            }
+
             foreach (var data in communicationData)
             {
                 // Devices already handled are skipped, so saved settings are not applied again on

@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using CyvaVan.Common.DevicesDefinitions;
+using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.ProDevices;
 using CyvaVan.Common.DevicesDefinitions.ProDevices.Enums;
+using CyvaVan.Common.Shared.DataSerialization.Barbuda;
 using CyvaVan.Common.Shared.DataSerialization.ProDevices;
 using CyvaVan.Common.Shared.Settings.CachedSettings;
 using CyvaVan.Common.Shared.Settings.Led;
@@ -86,7 +89,9 @@ namespace CyvaVan.Common.Shared.DevicesData
                 }
             }
 
-            return new DeviceCommunicationData(device, ProDevicePathTokenParser.Instance.CreateToken(ProDeviceControllerType.Led), data.ToArray());
+            // A Barbuda unit reads the request in its own family's tokens.
+            var token = BarbudaFamilyDefinition.IsMember(device.DeviceTypeInfo) ? BarbudaPathTokenParser.Instance.CreateToken(BarbudaControllerType.Led) : ProDevicePathTokenParser.Instance.CreateToken(ProDeviceControllerType.Led);
+            return new DeviceCommunicationData(device, token, data.ToArray());
         }
     }
 }

@@ -59,9 +59,20 @@ namespace CyvaVan.Tests.Core
     /// </summary>
     internal class TestSettings : WriteableSettings, IAppSettings
     {
+        private readonly IDataService data;
+
         public TestSettings()
             : base(new KeyValueStoreFactory(new AppSettingsCollection(), Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json")))
         {
+        }
+
+        /// <summary>
+        /// Settings in the given store that tell the service of each write, as the client's do.
+        /// </summary>
+        public TestSettings(IKeyValueStoreFactory store, IDataService data)
+            : base(store)
+        {
+            this.data = data;
         }
 
         public new string CurrentProfile
@@ -85,6 +96,12 @@ namespace CyvaVan.Tests.Core
         public List<SensorSettingsForLogging> GraphingSensors { get; set; }
 
         public CaseImageSettings CaseImage { get; set; }
+
+        protected override void OnCurrentSettingsChanged()
+        {
+            this.data?.SettingsChanged();
+            base.OnCurrentSettingsChanged();
+        }
     }
 
     internal class KeyStrings : IStringProvider

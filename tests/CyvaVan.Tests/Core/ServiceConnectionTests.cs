@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Services.Devices;
@@ -15,11 +16,13 @@ namespace CyvaVan.Tests.Core
     [Collection("Service")]
     public sealed class ServiceConnectionTests : IDisposable
     {
+        private readonly ServiceFixture service;
         private readonly SignalRDataService dataService;
         private readonly IAppCommonServices services;
 
         public ServiceConnectionTests(ServiceFixture service)
         {
+            this.service = service;
             this.dataService = new SignalRDataService(service.Url);
             this.services = CoreFixtures.Services(this.dataService);
         }
@@ -27,12 +30,7 @@ namespace CyvaVan.Tests.Core
         [Fact]
         public void TheServicesDevicesFillThePoolAndAFanModeReachesTheCooler()
         {
-            // Without the test runner's context, readings reach the pool on the connection's own
-            // threads, as they reach the client's UI thread there.
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            new DeviceMonitoringService(this.dataService, this.services.DevicesPool, new ViewModelFactory(this.services, new SensorViewModelFactory(this.services)), new DisplayAdapterComponentFactory(true), this.services);
-            SynchronizationContext.SetSynchronizationContext(previous);
+            this.Monitor(this.services);
 
             ConfigurableAsetekFanSensorViewModel fan = null;
             Assert.True(Until(() => (fan = this.services.DevicesPool.Devices.ToList().OfType<ValvoNiaViewModel>().SelectMany(c => c.Sensors.OfType<ConfigurableAsetekFanSensorViewModel>()).FirstOrDefault(f => f.Value > 0)) != null));
@@ -43,6 +41,44 @@ namespace CyvaVan.Tests.Core
             double before = fan.Value;
             SetMode(fan, before < 2000 ? ConfigurableFanMode.Max : ConfigurableFanMode.Quiet);
             Assert.True(Until(() => fan.Value != before));
+        }
+
+        /// <summary>
+        /// Each profile's saved fan mode reaches the cooler when the user picks the profile.
+        /// </summary>
+        [Fact]
+        public void AProfileSwitchGivesTheCoolerTheNewProfilesFanMode()
+        {
+            var cooler = new DeviceInstance("0c03", "1b1c", "mock1");
+            IAppCommonServices client = CoreFixtures.Services(this.dataService, new TestSettings(this.service.Store, this.dataService));
+            this.Monitor(client);
+            var quiet = new ProfileViewModel(new ProfileSettings { Id = "quiet" }, client);
+            var max = new ProfileViewModel(new ProfileSettings { Id = "max" }, client);
+            ConfigurableAsetekFanSensorViewModel fan = null;
+            Assert.True(Until(() => (fan = client.DevicesPool.Devices.ToList().OfType<ValvoNiaViewModel>().Where(c => c.InstanceKey == cooler).SelectMany(c => c.Sensors.OfType<ConfigurableAsetekFanSensorViewModel>()).FirstOrDefault()) != null));
+
+            quiet.ClickCommand.Execute(null);
+            SetMode(fan, ConfigurableFanMode.Quiet);
+            max.ClickCommand.Execute(null);
+            SetMode(fan, ConfigurableFanMode.Max);
+            Assert.True(Until(() => fan.Value == 2000));
+
+            quiet.ClickCommand.Execute(null);
+            Assert.True(Until(() => fan.Value == 700));
+            max.ClickCommand.Execute(null);
+            Assert.True(Until(() => fan.Value == 2000));
+        }
+
+        /// <summary>
+        /// Without the test runner's context, readings reach the pool on the connection's own
+        /// threads, as they reach the client's UI thread there.
+        /// </summary>
+        private void Monitor(IAppCommonServices client)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            new DeviceMonitoringService(this.dataService, client.DevicesPool, new ViewModelFactory(client, new SensorViewModelFactory(client)), new DisplayAdapterComponentFactory(true), client);
+            SynchronizationContext.SetSynchronizationContext(previous);
         }
 
         private static void SetMode(ConfigurableAsetekFanSensorViewModel fan, ConfigurableFanMode mode)

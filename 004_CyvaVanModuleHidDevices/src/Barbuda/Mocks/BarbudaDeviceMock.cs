@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.Communication;
+using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Barbuda;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
@@ -18,8 +19,8 @@ using CyvaVan.Module.HidDevices.BarbudaAntigua.Led;
 namespace CyvaVan.Module.HidDevices.Barbuda.Mocks
 {
     /// <summary>
-    /// Test double for IBarbudaDevice that serves simulated readings; the members that would send
-    /// commands to hardware do nothing.
+    /// Test double for IBarbudaDevice that serves simulated readings and takes fan requests; the
+    /// other members that would send commands to hardware do nothing.
     /// </summary>
     internal class BarbudaDeviceMock : IBarbudaDevice
     {
@@ -71,8 +72,28 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Mocks
         {
         }
 
+        /// <summary>
+        /// Fan requests drive the simulator as the device's own writes do; other requests are
+        /// dropped.
+        /// </summary>
         public void ProcessControlData(DeviceCommunicationData data)
         {
+            var parser = BarbudaPathTokenParser.Instance;
+            var fanIndex = parser.GetEnumValue<BarbudaFanIndexType>(data.DevicePathToken);
+            switch (parser.GetEnumValue<BarbudaControllerType>(data.DevicePathToken))
+            {
+                case BarbudaControllerType.Percent:
+                    DataWriter.WriteFanPower(fanIndex, ByteDataDeserializer.ConvertByteFromBytes(data.Data));
+                    return;
+
+                case BarbudaControllerType.Rpm:
+                    DataWriter.WriteFanSpeed(fanIndex, ByteDataDeserializer.ConvertUInt16FromBytes(data.Data));
+                    return;
+
+                case BarbudaControllerType.Preset:
+                    DataWriter.WriteFanCurve(parser.GetEnumValue<BarbudaTempIndexType>(data.DevicePathToken), fanIndex, ByteDataDeserializer.ConvertBarbudaFanSpeedTempPresetDataFromBytes(data.Data));
+                    return;
+            }
         }
 
         public void UpdateExternalTemperature(IGroupsService groupsService)

@@ -1,4 +1,7 @@
+using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
+using CyvaVan.Common.Shared.DataSerialization.Barbuda;
+using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.ViewModels.Sensors.Factories;
 
@@ -13,6 +16,14 @@ namespace CyvaVan.Core.ViewModels.BarbudaAntigua.Barbuda
             : base(instance, appCommonServices, factory)
         {
             this.Title = "BarbudaLedDevice.Title";
+        }
+
+        /// <summary>
+        /// The controller reads its lighting requests in its own family's tokens.
+        /// </summary>
+        protected override DeviceCommunicationData PrepareCommunicationData(byte[] data)
+        {
+            return new DeviceCommunicationData(this.InstanceKey, BarbudaPathTokenParser.Instance.CreateToken(BarbudaControllerType.Led), data);
         }
     }
 }
