@@ -28,6 +28,7 @@ using CyvaVan.Module.HidDevices.Coolit;
 using CyvaVan.Module.HidDevices.Coolit.ManualUpdate;
 using CyvaVan.Module.HidDevices.Coolit.RegistryUtils;
 using CyvaVan.Module.HidDevices.Mocks;
+using CyvaVan.Module.ProDevices;
 using Xunit;
 
 namespace CyvaVan.Tests.HidDevices
@@ -165,7 +166,7 @@ namespace CyvaVan.Tests.HidDevices
         {
             var enumerator = new BarbudaDevicesEnumeratorMock();
             enumerator.AddMockDevice("5", false);
-            var component = new HidDevicesComponent(new BarbudaDeviceComponent(enumerator));
+            var component = new ProDevicesComponent(null, null, new BarbudaDeviceComponent(enumerator));
             enumerator.OpenBarbudaDevice(0).DataWriter.EnterBootloader();
             var bootloader = new DeviceInstance(BarbudaDeviceDefinition.BootloaderDistinguishInfo, "5");
             Assert.Equal("1.1", (await Read(component, bootloader)).Single().Data.ConvertStringFromBytes());
