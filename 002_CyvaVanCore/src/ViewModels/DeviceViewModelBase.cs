@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using System.Reactive.Subjects;
 using CyvaVan.Common.DevicesDefinitions;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Core.Services;
+using CyvaVan.Core.Utils;
 using GalaSoft.MvvmLight;
 
 namespace CyvaVan.Core.ViewModels
@@ -32,11 +34,19 @@ namespace CyvaVan.Core.ViewModels
         public IAppCommonServices CommonServices => this.commonServices;
 
         /// <summary>
-        /// A resource key of the device kind's title.
+        /// Set to a resource key of the device kind's title; read as its text, with the device's
+        /// number where the kind shows one. An unset title reads null.
         /// </summary>
         public string Title
         {
-            get { return this.title; }
+            get
+            {
+                string text = this.title == null ? null : this.commonServices.StringProvider.GetString(this.title);
+                return text != null && this.UseNumberInTitle
+                    ? SensorHelper.GetDeviceTitle(text, 1 + this.commonServices.DevicesPool.Devices.Count(d => d.GetType() == this.GetType() && d.CompareTo(this) < 0))
+                    : text;
+            }
+
             set { this.Set(ref this.title, value); }
         }
 

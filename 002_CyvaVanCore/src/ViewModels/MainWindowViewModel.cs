@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Utils;
 using CyvaVan.Core.ViewModels.ModalDialog;
@@ -21,7 +22,6 @@ namespace CyvaVan.Core.ViewModels
         {
             this.services = services;
             this.updates = updates;
-            this.Profiles = new List<ProfileMenuViewModel> { new ProfileMenuViewModel(services) };
             this.AboutOpen = new RelayCommand(() => services.DialogService.ShowDialog("About"));
             this.SettingsOpen = new RelayCommand(() => services.DialogService.ShowDialog("Settings"));
             this.ManageProfilesOpen = new RelayCommand(async () =>
@@ -29,6 +29,7 @@ namespace CyvaVan.Core.ViewModels
                 await services.DialogService.ShowDialog("ManageProfiles", new ManageProfilesViewModel(services));
                 this.Profiles[0].Load(null);
             });
+            this.Profiles = new List<ProfileMenuViewModel> { new ProfileMenuViewModel(services, this.ManageProfilesOpen) };
             this.CheckUpdatesOpen = new RelayCommand(() => services.DialogService.ShowDialog("CheckForUpdates", new CheckUpdateViewModel(updates, services)));
             this.DevicesUpdatesOpen = new RelayCommand(() => services.DialogService.ShowDialog("CheckDevicesUpdates", new CheckDevicesUpdatesViewModel(services)));
         }
@@ -65,16 +66,18 @@ namespace CyvaVan.Core.ViewModels
         }
 
         /// <summary>
-        /// The profiles to pick from, in their order; the list follows every change of profile and
-        /// every visit to the Manage profiles dialog.
+        /// The profiles to pick from, in their order, then the entry managing them; the list follows
+        /// every change of profile and every visit to the Manage profiles dialog.
         /// </summary>
         public class ProfileMenuViewModel
         {
             private readonly IAppCommonServices services;
+            private readonly RelayCommand manageProfiles;
 
-            public ProfileMenuViewModel(IAppCommonServices services)
+            public ProfileMenuViewModel(IAppCommonServices services, RelayCommand manageProfiles)
             {
                 this.services = services;
+                this.manageProfiles = manageProfiles;
                 this.Load(null);
                 services.AppSettings.ProfileChange.Subscribe(this.Load);
             }
@@ -88,6 +91,8 @@ namespace CyvaVan.Core.ViewModels
                 {
                     this.Profiles.Add(new ProfileViewModel(settings, this.services));
                 }
+
+                this.Profiles.Add(new ProfileViewModel(new ProfileSettings { Type = ProfileType.ProfileManaging }, this.services, this.manageProfiles));
             }
         }
     }

@@ -22,6 +22,15 @@ namespace CyvaVan.Core.ViewModels
         }
 
         /// <summary>
+        /// A menu entry that runs its own command when clicked, such as the one managing the profiles.
+        /// </summary>
+        public ProfileViewModel(ProfileSettings profile, IAppCommonServices services, RelayCommand clickCommand)
+            : this(profile, services)
+        {
+            this.ClickCommand = clickCommand;
+        }
+
+        /// <summary>
         /// Makes this profile the current one.
         /// </summary>
         public RelayCommand ClickCommand { get; }

@@ -128,17 +128,25 @@ namespace CyvaVan.Tests.Core
         public string GetString(object key) => key.ToString();
     }
 
+    /// <summary>
+    /// Texts told apart from their keys.
+    /// </summary>
+    internal class Texts : IStringProvider
+    {
+        public string GetString(object key) => "text of " + key;
+    }
+
     internal static class CoreFixtures
     {
         /// <summary>
         /// The services a view model reaches, bound as the client binds them.
         /// </summary>
-        public static IAppCommonServices Services(IDataService data, TestSettings settings = null)
+        public static IAppCommonServices Services(IDataService data, TestSettings settings = null, IStringProvider strings = null)
         {
             var kernel = new StandardKernel();
             kernel.Bind<IDataService>().ToConstant(data);
             kernel.Bind<IAppSettings>().ToConstant(settings ?? new TestSettings());
-            kernel.Bind<IStringProvider>().ToConstant(new KeyStrings());
+            kernel.Bind<IStringProvider>().ToConstant(strings ?? new KeyStrings());
             kernel.Bind<DeviceViewModelsPool>().ToSelf().InSingletonScope();
             return new AppCommonServices(kernel);
         }

@@ -61,6 +61,16 @@ namespace CyvaVan.Tests.Core
         }
 
         [Fact]
+        public void ADeviceInThePoolIsTitledWithTheTextOfItsKey()
+        {
+            var services = CoreFixtures.Services(this.data, strings: new Texts());
+            new DeviceMonitoringService(this.data, services.DevicesPool, new ViewModelFactory(services, new SensorViewModelFactory(services)), new DisplayAdapterComponentFactory(true), services);
+            this.data.DataSubject.OnNext(new DeviceCommunicationDataFactory(Coolit, CoolitPathTokenParser.Instance).CreateData(900, CoolitSensorType.Fan, CoolitSensorAddress.Port0));
+
+            Assert.Equal("text of CoolitCooler.Title", services.DevicesPool.Devices.Single().Title);
+        }
+
+        [Fact]
         public void AReportedRemovalTakesTheDeviceOutAndItsNextReadingBringsANewOne()
         {
             var reading = new DeviceCommunicationDataFactory(Cooler, ValvoNiaPathTokenParser.Instance).CreateData(30f, ValvoNiaSensorType.Temperature);

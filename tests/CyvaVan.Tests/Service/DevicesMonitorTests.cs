@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
@@ -6,6 +8,8 @@ using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Barbuda;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
+using CyvaVan.Core.ViewModels.BarbudaAntigua.Barbuda;
+using CyvaVan.Tests.Core;
 using CyvaVan.Module.HidDevices.Barbuda.Core;
 using CyvaVan.Module.HidDevices.Barbuda.Mocks;
 using CyvaVan.Module.ProDevices;
@@ -24,6 +28,8 @@ namespace CyvaVan.Tests.Service
     [Collection("Service")]
     public class DevicesMonitorTests
     {
+        private static readonly DeviceInstance Unit = new DeviceInstance("0c10", "1b1c", "barbuda");
+
         private readonly ServiceFixture service;
 
         public DevicesMonitorTests(ServiceFixture service)
@@ -34,14 +40,33 @@ namespace CyvaVan.Tests.Service
         [Fact]
         public async Task ABarbudaRequestReachesTheComponentThatReadsTheUnit()
         {
-            var unit = new DeviceInstance("0c10", "1b1c", "barbuda");
+            long fan = BarbudaPathTokenParser.Instance.CreateToken(BarbudaSensorType.Fan, BarbudaFanIndexType.Index0).PathCode;
+            var setting = new ConfigurableFanSetting { Sensor = new SensorInstance(Unit, "Fan #1"), FanMode = ConfigurableFanMode.FanModeFixed, Percentage = 60 };
+
+            await this.WithBarbudaUnit(new BarbudaDevicesEnumeratorMock(), BarbudaAntiguaCommunicationDataHelper.CreateFanCommunicationDataFromSettings(setting, default(BarbudaTempIndexType)), data => data.DeviceInfo == Unit && data.DevicePathToken.PathCode == fan && data.Data.ConvertUInt16FromBytes() == 1500);
+        }
+
+        [Fact]
+        public async Task TheClientsFirmwareStartPutsABarbudaUnitIntoItsBootloader()
+        {
             var devices = new BarbudaDevicesEnumeratorMock();
-            devices.AddMockDevice(unit.SerialNumber, false);
+            var client = new FakeDataService();
+            new BarbudaDeviceViewModel(Unit, CoreFixtures.Services(client), null).StartFirmwareUpdate();
+
+            await this.WithBarbudaUnit(devices, client.Sent.Single(), data => data.DeviceInfo == new DeviceInstance(BarbudaDeviceDefinition.BootloaderDistinguishInfo, Unit.SerialNumber));
+            Assert.Equal(1, devices.BootloaderDevicesCount);
+        }
+
+        /// <summary>
+        /// Once the unit's readings reach the clients, hands the request to the monitor as the hub
+        /// does, and expects a reading that matches.
+        /// </summary>
+        private async Task WithBarbudaUnit(BarbudaDevicesEnumeratorMock devices, DeviceCommunicationData request, Func<DeviceCommunicationData, bool> expected)
+        {
+            devices.AddMockDevice(Unit.SerialNumber, false);
             var kernel = new StandardKernel();
             kernel.Load(new TestModule(false, false, 100));
             kernel.Bind<IServiceDependencyResolver>().ToConstant(new Resolver(kernel, new ProDevicesComponent(null, null, new BarbudaDeviceComponent(devices))));
-            long fan = BarbudaPathTokenParser.Instance.CreateToken(BarbudaSensorType.Fan, BarbudaFanIndexType.Index0).PathCode;
-            var setting = new ConfigurableFanSetting { Sensor = new SensorInstance(unit, "Fan #1"), FanMode = ConfigurableFanMode.FanModeFixed, Percentage = 60 };
 
             using (var client = await ServiceClient.Connect(this.service.Url))
             {
@@ -49,10 +74,10 @@ namespace CyvaVan.Tests.Service
                 monitor.Start();
                 try
                 {
-                    Assert.True(ServiceClient.Arrives(client.Data, d => d.DeviceInfo == unit));
-                    kernel.Get<ICommunicationProvider>().OnControlDataArrived(BarbudaAntiguaCommunicationDataHelper.CreateFanCommunicationDataFromSettings(setting, default(BarbudaTempIndexType)));
+                    Assert.True(ServiceClient.Arrives(client.Data, d => d.DeviceInfo == Unit));
+                    kernel.Get<ICommunicationProvider>().OnControlDataArrived(request);
 
-                    Assert.True(ServiceClient.Arrives(client.Data, d => d.DeviceInfo == unit && d.DevicePathToken.PathCode == fan && d.Data.ConvertUInt16FromBytes() == 1500));
+                    Assert.True(ServiceClient.Arrives(client.Data, expected));
                 }
                 finally
                 {

@@ -4,6 +4,7 @@ using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.ProDevices.Enums;
 using CyvaVan.Common.Shared.DataSerialization;
+using CyvaVan.Common.Shared.DataSerialization.Barbuda;
 using CyvaVan.Common.Shared.DataSerialization.ProDevices;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
@@ -66,7 +67,9 @@ namespace CyvaVan.Core.ViewModels.BarbudaAntigua
 
         public void StartFirmwareUpdate()
         {
-            this.CommonServices.DataService.SendControlData(new DeviceCommunicationData(this.InstanceKey, ProDevicePathTokenParser.Instance.CreateToken(ProDeviceControllerType.StartFirmwareUpdate), new byte[0]));
+            // A Barbuda unit reads the request in its own family's tokens.
+            var token = this.IsBarbuda ? BarbudaPathTokenParser.Instance.CreateToken(BarbudaControllerType.StartFirmwareUpdate) : ProDevicePathTokenParser.Instance.CreateToken(ProDeviceControllerType.StartFirmwareUpdate);
+            this.CommonServices.DataService.SendControlData(new DeviceCommunicationData(this.InstanceKey, token, new byte[0]));
         }
 
         /// <summary>

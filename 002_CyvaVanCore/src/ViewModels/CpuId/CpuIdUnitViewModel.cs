@@ -41,7 +41,10 @@ namespace CyvaVan.Core.ViewModels.CpuId
             {
                 this.DeviceType = CpuIdDevicePathTokenParser.Instance.GetEnumValue<CpuIdDeviceType>(data.DevicePathToken);
                 this.DeviceName = data.Data.ConvertStringFromBytes();
-                this.Title = this.Title ?? "CpuId." + this.DeviceType;
+                if (this.Title == null)
+                {
+                    this.Title = "CpuId." + this.DeviceType;
+                }
             }
             else
             {

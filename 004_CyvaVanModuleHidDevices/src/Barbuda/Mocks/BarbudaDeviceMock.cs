@@ -73,8 +73,8 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Mocks
         }
 
         /// <summary>
-        /// Fan requests drive the simulator as the device's own writes do; other requests are
-        /// dropped.
+        /// Fan and bootloader requests drive the simulator as the device's own writes do; other
+        /// requests are dropped.
         /// </summary>
         public void ProcessControlData(DeviceCommunicationData data)
         {
@@ -92,6 +92,10 @@ namespace CyvaVan.Module.HidDevices.Barbuda.Mocks
 
                 case BarbudaControllerType.Preset:
                     DataWriter.WriteFanCurve(parser.GetEnumValue<BarbudaTempIndexType>(data.DevicePathToken), fanIndex, ByteDataDeserializer.ConvertBarbudaFanSpeedTempPresetDataFromBytes(data.Data));
+                    return;
+
+                case BarbudaControllerType.Bootloader:
+                    DataWriter.EnterBootloader();
                     return;
             }
         }
