@@ -9,13 +9,13 @@ using CyvaVan.Common.Shared.DataSerialization.Barbuda;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.ViewModels.BarbudaAntigua.Barbuda;
-using CyvaVan.Tests.Core;
 using CyvaVan.Module.HidDevices.Barbuda.Core;
 using CyvaVan.Module.HidDevices.Barbuda.Mocks;
 using CyvaVan.Module.ProDevices;
 using CyvaVan.Service.Common.Core;
 using CyvaVan.Service.Common.Interfaces;
 using CyvaVan.Service.Utils.NinjectModules;
+using CyvaVan.Tests.Core;
 using Ninject;
 using Xunit;
 
