@@ -41,6 +41,9 @@ namespace CyvaVan.Tests.Service
         {
             using (var host = new HostedService())
             {
+                // mono-service takes the signal only once OnStart has returned, which the start
+                // line precedes; the monitor's second pass comes after that.
+                Assert.True(SpinWait.SpinUntil(() => host.Passes >= 2, 10000));
                 Process.Start("kill", File.ReadAllText(host.LockFile).Trim()).WaitForExit();
 
                 Assert.True(host.Process.WaitForExit(10000));
