@@ -308,8 +308,8 @@ namespace CyvaVan.Win7.Controls
                 var m = PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice;
                 int dpi = (int)(96 * m.M11);
                 this.bitmap = new RenderTargetBitmap(
-                    (int)ActualWidth,
-                    (int)ActualHeight,
+                    (int)(ActualWidth * m.M11),
+                    (int)(ActualHeight * m.M11),
                     dpi,
                     dpi,
                     PixelFormats.Default);
