@@ -551,7 +551,7 @@ namespace CyvaVan.Win7.Controls
                     {
                         pen.Thickness = 2;
                     }
-                    else if (LedStripGroupModeProvider.IsChannelMode(dialogLedStripGroupMode) &&
+                    else if (parrentDevice != null && LedStripGroupModeProvider.IsChannelMode(dialogLedStripGroupMode) &&
                         this.LedStrip.ParentViewModel == parrentDevice.DialogMainPart.ParentViewModel &&
                         !(parrentDevice.DialogMainPart is JotunLedStripGroupViewModel) &&
                         !(parrentDevice.DialogMainPart is CrystalLedStripGroupViewModel))
