@@ -60,16 +60,12 @@ namespace CyvaVan.Win7.Controls
         {
             base.OnRender(drawingContext);
 
-            // Block sizes are computed on the first render only; later size changes reuse them.
+            // Block sizes are computed on every render, so size changes are picked up.
             // Example: height 200 gives rows of 20; width 310 / 20 = 15.5, rounded to 16 columns
             // of 19.375.
-            if (!isMeasured)
-            {
-                vBlockSize = ActualHeight / DEFAULT_VERTICAL_LINES;
-                hLinesCount = (int)Math.Round(ActualWidth / vBlockSize);
-                hBlockSize = ActualWidth / hLinesCount;
-                isMeasured = true;
-            }
+            vBlockSize = ActualHeight / DEFAULT_VERTICAL_LINES;
+            hLinesCount = vBlockSize > 0 ? (int)Math.Round(ActualWidth / vBlockSize) : 0;
+            hBlockSize = hLinesCount > 0 ? ActualWidth / hLinesCount : 0;
 
             p0.X = 0;
             // Horizontal lines run one unit past the right edge.
@@ -101,7 +97,6 @@ namespace CyvaVan.Win7.Controls
         {
             InvalidateVisual();
         }
-        private bool isMeasured;
         private Point p0 = new Point(0, 0);
         private Point p1 = new Point(0, 0);
 
