@@ -84,6 +84,9 @@ namespace CyvaVan.Win7.Controls
         private static void SensorsViewPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             var control = (SensorsStripControl)o;
+            var oldView = e.OldValue as ICollectionView;
+            if (oldView != null)
+                oldView.CollectionChanged -= control.SensorsCollectionChanged;
             control.SensorsView = e.NewValue as ICollectionView;
         }
 
