@@ -50,8 +50,13 @@ namespace CyvaVan.Win7.Controls {
 
             if (textIsTooLong) {
                 var toolTip = new ToolTip();
-                // The tooltip shares the Text binding, so it follows later text changes.
-                toolTip.SetBinding(ContentControl.ContentProperty, BindingOperations.GetBindingBase(textBlock, TextBlock.TextProperty));
+                // When Text is bound, the tooltip shares the binding, so it follows later text changes.
+                var textBinding = BindingOperations.GetBindingBase(textBlock, TextBlock.TextProperty);
+                if (textBinding != null) {
+                    toolTip.SetBinding(ContentControl.ContentProperty, textBinding);
+                } else {
+                    toolTip.Content = textBlock.Text;
+                }
                 ToolTipService.SetToolTip(textBlock, toolTip);
             } else {
                 ToolTipService.SetToolTip(textBlock, null);
