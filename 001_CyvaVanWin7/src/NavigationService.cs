@@ -75,7 +75,7 @@ namespace CyvaVan.Win7
             if (history.Count > 1)
             {
                 history.Pop();
-                NavigateTo(history.Peek());
+                NavigateTo(history.Pop());
             }
         }
 
