@@ -62,7 +62,7 @@ namespace CyvaVan.Win7.Services
             // With no parameter, the bound value itself is the key.
             if (parameter == null)
             {
-                return GetString(value.ToString());
+                return value == null ? string.Empty : GetString(value.ToString());
             }
 
             return GetString(parameter);
