@@ -20,7 +20,6 @@ using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Core.Scripting;
 using CyvaVan.Common.Shared.Logger;
 using CyvaVan.Common.Shared.Extensions;
-using System.Threading;
 
 namespace CyvaVan.Win7.Services
 {
@@ -63,9 +62,9 @@ namespace CyvaVan.Win7.Services
                 }
             };
 
-            // Only background threads are marshalled through the dispatcher. Any other thread runs
-            // the action directly.
-            if(Thread.CurrentThread.IsBackground)
+            // Calls from threads other than the UI thread are marshalled through the dispatcher. The
+            // UI thread runs the action directly.
+            if(!Application.Current.Dispatcher.CheckAccess())
             {
                 this.dispatcher.Invoke(mbCommand);
             }
