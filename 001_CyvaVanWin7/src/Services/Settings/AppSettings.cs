@@ -239,9 +239,9 @@ namespace CyvaVan.Win7.Services.Settings
             // so the last save wins.
             configSet.TimeStamp = DateTime.Now.Ticks;
 
-            // Matches on OwnerSensor alone, so one sensor keeps at most one stored set across all
-            // profiles.
-            ListHelper<ConfigurationSetSettings>.AddOrUpdate(configurationSetSettings, configSet, cs => cs.OwnerSensor == configSet.OwnerSensor);
+            // Matches on OwnerSensor and OriginalProfile, so one sensor keeps at most one stored
+            // set per profile.
+            ListHelper<ConfigurationSetSettings>.AddOrUpdate(configurationSetSettings, configSet, cs => cs.OwnerSensor == configSet.OwnerSensor && cs.OriginalProfile == configSet.OriginalProfile);
             WriteGeneral(configurationSetSettings, ConfigurationSetKey);
         }
 
