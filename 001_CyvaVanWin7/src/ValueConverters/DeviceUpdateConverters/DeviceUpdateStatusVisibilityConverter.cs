@@ -11,7 +11,7 @@ namespace CyvaVan.Win7.ValueConverters.DeviceUpdateConverters
 		public bool IsInverted { get; set; }
 		protected override object DoConvert(object value, object parameter)
 		{
-			// BarbudaCurrentCancelled is not listed, so it takes the default branch here.
+			// BarbudaCurrentCancelled is a finished status, so it is listed with the others here.
 			switch ((DeviceUpdateStatus)value)
 			{
 				case DeviceUpdateStatus.BarbudaCurrent:
@@ -19,6 +19,7 @@ namespace CyvaVan.Win7.ValueConverters.DeviceUpdateConverters
 				case DeviceUpdateStatus.Skipped:
 				case DeviceUpdateStatus.Completed:
 				case DeviceUpdateStatus.Error:
+				case DeviceUpdateStatus.BarbudaCurrentCancelled:
 					return Visible(!IsInverted);
 				default:
 					return Visible(IsInverted);
