@@ -13,7 +13,11 @@ namespace CyvaVan.Win7.ValueConverters
         {
             // Expects values[0] to be a DramBaseLedColorSensorViewModel and values[1] a
             // List<SensorInstance>, in that order.
-            return (values[1] as List<SensorInstance>).Contains((values[0] as DramBaseLedColorSensorViewModel).InstanceKey);
+            var instances = values[1] as List<SensorInstance>;
+            var sensor = values[0] as DramBaseLedColorSensorViewModel;
+            if (instances == null || sensor == null)
+                return false;
+            return instances.Contains(sensor.InstanceKey);
         }
 
         #endregion
