@@ -1,17 +1,23 @@
 using System.Linq;
 using CyvaVan.Common.DevicesDefinitions.Common;
 using CyvaVan.Common.DevicesDefinitions.Coolit;
+using CyvaVan.Common.DevicesDefinitions.QuareViaCase;
 using CyvaVan.Common.DevicesDefinitions.ValvoNia;
+using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Coolit;
+using CyvaVan.Common.Shared.DataSerialization.QuareViaCase;
 using CyvaVan.Common.Shared.DataSerialization.ValvoNia;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Core.Services;
 using CyvaVan.Core.Services.Devices;
 using CyvaVan.Core.ViewModels;
 using CyvaVan.Core.ViewModels.Coolit;
+using CyvaVan.Core.ViewModels.QuareViaCase;
 using CyvaVan.Core.ViewModels.Sensors;
 using CyvaVan.Core.ViewModels.Sensors.Factories;
 using CyvaVan.Core.ViewModels.Sensors.Fans;
+using CyvaVan.Module.CpuId.Mocks;
+using CyvaVan.Tests.CpuId;
 using Xunit;
 
 namespace CyvaVan.Tests.Core
@@ -68,6 +74,20 @@ namespace CyvaVan.Tests.Core
             this.data.DataSubject.OnNext(new DeviceCommunicationDataFactory(Coolit, CoolitPathTokenParser.Instance).CreateData(900, CoolitSensorType.Fan, CoolitSensorAddress.Port0));
 
             Assert.Equal("text of CoolitCooler.Title", services.DevicesPool.Devices.Single().Title);
+        }
+
+        [Fact]
+        public void TheCasesCoolerShowsTheBoardsCpuTemperatureInWholeDegrees()
+        {
+            this.data.DataSubject.OnNext(new DeviceCommunicationDataFactory(new DeviceInstance("onecase", "1b1c", string.Empty), QuareViaCasePathTokenParser.Instance).CreateData(string.Empty, QuareViaCaseSensorType.RGB));
+            this.data.DataSubject.OnNext(new DeviceCommunicationDataFactory(new DeviceInstance("0c0450", "1b1c", "0"), CoolitPathTokenParser.Instance).CreateData(900, CoolitSensorType.Fan, CoolitSensorAddress.Port0));
+            var board = new RecordingVisitor();
+            new CpuIdComponentMock { Enabled = true }.Accept(board);
+            board.Visits[0].ToList().ForEach(this.data.DataSubject.OnNext);
+
+            var cooler = this.pool.Devices.OfType<QuareViaViewModel>().Single().Growler;
+            float temperature = board.Visits[0].Single(d => d.Data.Length > sizeof(float) && d.Data.ConvertNameFromBytes<float>() == "Temp #1").Data.ConvertFloatFromBytes();
+            Assert.Equal((int)temperature, cooler.Sensors.OfType<TempOrCurrentSensorViewModel>().Single().Value);
         }
 
         [Fact]

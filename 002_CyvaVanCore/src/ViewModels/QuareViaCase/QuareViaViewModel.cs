@@ -126,9 +126,9 @@ namespace CyvaVan.Core.ViewModels.QuareViaCase
           // dropped.
           if (name.EndsWith(" #1"))
           {
-            // The reading is halved and then truncated to an int; for example, 67.0 becomes 33.5
-            // and then 33. It is sent as the cooler's external temperature, under the "CPU" name.
-            double value = ByteDataDeserializer.ConvertFloatFromBytes(data.Data) / 2;
+            // The reading is truncated to an int; for example, 67.5 becomes 67.
+            // It is sent as the cooler's external temperature, under the "CPU" name.
+            double value = ByteDataDeserializer.ConvertFloatFromBytes(data.Data);
             DeviceCommunicationData tempData = new DeviceCommunicationData(Growler.InstanceKey, CoolitPathTokenParser.Instance.CreateToken(CoolitSensorType.Temperature, CoolitSensorAddress.External), ByteDataSerializer.ConvertToBytes((int)value));
             Growler.SensorsCollection.ProcessData(tempData, "CPU");
           }
