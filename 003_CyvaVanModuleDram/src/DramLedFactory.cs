@@ -49,10 +49,15 @@ namespace CyvaVan.Module.Dram
                     {
                         // Skips to the next set bit in slotmap. With slotmap 0b1010, the first
                         // module maps to slot 1 and the second to slot 3. A zero slotmap, or fewer
-                        // set bits than SPD modules, never ends this loop.
-                        while ((slotmap >> slotIndex & 1) == 0)
+                        // set bits than SPD modules, yields no device for the remaining modules.
+                        while (slotIndex < 32 && (slotmap >> slotIndex & 1) == 0)
                         {
                             slotIndex++;
+                        }
+
+                        if (slotIndex >= 32)
+                        {
+                            return null;
                         }
 
                         var resultType = DramLedType.Unknown;
@@ -63,8 +68,7 @@ namespace CyvaVan.Module.Dram
                         {
                             if (CheckActiveAddresses(addresses[addressIndex]))
                             {
-                                // Type comes from the part number; a responding address whose part
-                                // number gives no known type still consumes the address below.
+                                // Type comes from the part number.
                                 resultType = MotherboardChipsetHelper.GetLedType(CPUIDSDK.Sdk.GetSPDModulePartNumber(i));
                                 break;
                             }
@@ -75,9 +79,15 @@ namespace CyvaVan.Module.Dram
                         switch (resultType)
                         {
                             // Unknown and RgbPro modules produce no device, so CreateLedDevice's
-                            // RgbPro branch is never reached from here.
+                            // RgbPro branch is never reached from here. Both still take their slot;
+                            // an RgbPro module also takes the address that answered, while a module
+                            // of no known type leaves it to the next module.
                             case DramLedType.Unknown:
+                                slotIndex++;
+                                return null;
                             case DramLedType.RgbPro:
+                                slotIndex++;
+                                addressIndex++;
                                 return null;
                         }
 

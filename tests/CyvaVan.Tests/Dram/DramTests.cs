@@ -79,6 +79,34 @@ namespace CyvaVan.Tests.Dram
             }
         }
 
+        [Fact]
+        public async Task ASkippedRgbProModuleKeepsItsSlotAndAddressAndAShortSlotMapEndsTheScan()
+        {
+            using (var sdk = new FakeSdk())
+            {
+                sdk.SouthBridge = "X370";
+                sdk.PartNumbers = new[] { RgbProPart, "CMR16GX4M2C3000C15" };
+                sdk.SlotsConfig[2] = 0b0011;
+                sdk.Read = (address, register) => register == 0xA1 ? (byte?)0 : null;
+
+                await new DramComponent(null).Accept(new RecordingVisitor());
+
+                Assert.Equal(new[] { 0x59 }, sdk.Writes.Select(w => w.Address).Distinct());
+            }
+
+            var visitor = new RecordingVisitor();
+            using (var sdk = new FakeSdk())
+            {
+                sdk.SouthBridge = "X370";
+                sdk.PartNumbers = new[] { "CMR16GX4M2C3000C15" };
+                sdk.Read = (address, register) => register == 0xA1 ? (byte?)0 : null;
+
+                Assert.True(Task.Run(() => new DramComponent(null).Accept(visitor)).Wait(TimeSpan.FromSeconds(10)));
+            }
+
+            Assert.Empty(visitor.Visits.SelectMany(v => v));
+        }
+
         [Theory]
         [InlineData(0xED, true)]
         [InlineData(0xEC, false)]
