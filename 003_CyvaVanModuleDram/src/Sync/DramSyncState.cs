@@ -23,7 +23,10 @@ namespace CyvaVan.Module.Dram.Sync
             // The timer starts before the module list is filled, so an early tick may find no
             // modules.
             this.syncObject = Observable.Interval(TimeSpan.FromMilliseconds(timing)).Subscribe(this.SyncAction);
-            this.modules.AddRange(modules);
+            lock (this.modules)
+            {
+                this.modules.AddRange(modules);
+            }
             this.delay = delay;
             this.timing = timing;
         }
@@ -34,25 +37,34 @@ namespace CyvaVan.Module.Dram.Sync
             {
                 // Returns a copy, so the tick loop can iterate while ClearModules or Dispose
                 // changes the list.
-                return this.modules.ToList();
+                lock (this.modules)
+                {
+                    return this.modules.ToList();
+                }
             }
         }
 
         public bool ClearModules(IEnumerable<DramLedDeviceBase> anotherModules)
         {
-            foreach (var module in anotherModules)
+            lock (this.modules)
             {
-                this.modules.Remove(module);
-            }
+                foreach (var module in anotherModules)
+                {
+                    this.modules.Remove(module);
+                }
 
-            // True while modules remain; the caller can dispose this state once it returns false.
-            return this.modules.Any();
+                // True while modules remain; the caller can dispose this state once it returns false.
+                return this.modules.Any();
+            }
         }
 
         public void Dispose()
         {
             this.isDisposed = true;
-            this.modules.Clear();
+            lock (this.modules)
+            {
+                this.modules.Clear();
+            }
             this.syncObject.Dispose();
         }
 
