@@ -14,9 +14,9 @@ namespace CyvaVan.Module.HidDevices.BarbudaAntigua
             string description = string.Empty;
 
             // GetField returns null for a value with no named member, such as combined flags, and
-            // GetCustomAttribute is then called with null.
+            // the name is then used.
             FieldInfo fieldInfo = value.GetType().GetField(value.ToString());
-            var attribute = (DescriptionAttribute)Attribute.GetCustomAttribute(fieldInfo, typeof(DescriptionAttribute));
+            var attribute = fieldInfo == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(fieldInfo, typeof(DescriptionAttribute));
             if (attribute != null)
             {
                 description = attribute.Description;
