@@ -47,6 +47,7 @@ namespace CyvaVan.Service.Common.Services
             double tempValue = -1;
             if (!groupTemperatures.TryGetValue(tempSource, out tempValue))
             {
+                tempValue = -1;
                 // A source saved as "Package" falls back to "Package #1", as multi-socket CPUs
                 // number their package sensors.
                 if (tempSource.OriginalName == "Package")
@@ -54,7 +55,10 @@ namespace CyvaVan.Service.Common.Services
                     // This renames the caller's sensor object in place, so it keeps the " #1" name
                     // after the call.
                     tempSource.OriginalName += " #1";
-                    groupTemperatures.TryGetValue(tempSource, out tempValue);
+                    if (!groupTemperatures.TryGetValue(tempSource, out tempValue))
+                    {
+                        tempValue = -1;
+                    }
                 }
             }
 
