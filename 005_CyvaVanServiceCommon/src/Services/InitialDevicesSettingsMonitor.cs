@@ -113,6 +113,7 @@ namespace CyvaVan.Service.Common.Services
         public void ClearHandledDevices()
         {
             this.handledDevices.Clear();
+            this.handledDramLedSensors.Clear();
         }
 
         /// <summary>
@@ -524,12 +525,13 @@ namespace CyvaVan.Service.Common.Services
         private void OnHandingTimerTick(object sender, ElapsedEventArgs e)
         {
             // The timer is detached before handling, so the next SetupHandingTimer call creates a
-            // fresh one. The pending list is never cleared here, so every later flush sends all
-            // sensors collected so far.
+            // fresh one. The pending list is cleared after the send, so modules arriving later
+            // are queued again.
             this.ReleaseHandingTimer(sender as System.Timers.Timer);
             lock (handlingListLock)
             {
                 this.HandleDramRgbProSettings(this.handledDramRgbProLedSensors);
+                this.handledDramRgbProLedSensors.Clear();
             }
         }
 

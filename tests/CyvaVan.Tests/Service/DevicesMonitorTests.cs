@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Barbuda;
 using CyvaVan.Common.DevicesDefinitions.Common;
+using CyvaVan.Common.DevicesDefinitions.Dram;
 using CyvaVan.Common.Shared.Communication;
 using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Barbuda;
+using CyvaVan.Common.Shared.DataSerialization.Dram;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Core.ViewModels.BarbudaAntigua.Barbuda;
@@ -14,6 +18,7 @@ using CyvaVan.Module.HidDevices.Barbuda.Mocks;
 using CyvaVan.Module.ProDevices;
 using CyvaVan.Service.Common.Core;
 using CyvaVan.Service.Common.Interfaces;
+using CyvaVan.Service.Common.Services;
 using CyvaVan.Service.Utils.NinjectModules;
 using CyvaVan.Tests.Core;
 using Ninject;
@@ -57,6 +62,23 @@ namespace CyvaVan.Tests.Service
             Assert.Equal(1, devices.BootloaderDevicesCount);
         }
 
+        [Fact]
+        public void RgbProMemoryIsSentTheLightingOfEachProfileSwitchedTo()
+        {
+            var settings = new TestSettings();
+            var sent = new SentRequests();
+            var initial = new InitialDevicesSettingsMonitor(settings, sent);
+            var module = new DeviceCommunicationData(new DeviceInstance("dramled", "1b1c", "m", 0), DramPathTokenParser.Instance.CreateToken(DramSensorType.LED_SENSOR_DEVICE_NAME, DramLedType.RgbPro), ByteDataSerializer.ConvertToBytes("module"));
+
+            foreach (var profile in settings.GetProfiles().Take(2))
+            {
+                int count = sent.Count;
+                settings.CurrentProfile = profile.Id;
+                initial.Visit(new[] { module });
+                Assert.True(SpinWait.SpinUntil(() => sent.Count == count + 1, 5000));
+            }
+        }
+
         /// <summary>
         /// Once the unit's readings reach the clients, hands the request to the monitor as the hub
         /// does, and expects a reading that matches.
@@ -83,6 +105,30 @@ namespace CyvaVan.Tests.Service
                 {
                     monitor.Stop();
                 }
+            }
+        }
+
+        /// <summary>
+        /// A monitor that keeps the requests handed to it.
+        /// </summary>
+        private sealed class SentRequests : List<DeviceCommunicationData>, IDevicesMonitor
+        {
+            public void Start()
+            {
+            }
+
+            public void Stop()
+            {
+            }
+
+            public void SetDevicesPreset()
+            {
+            }
+
+            public void OnControllerData(DeviceCommunicationData data) => this.Add(data);
+
+            public void Dispose()
+            {
             }
         }
 
