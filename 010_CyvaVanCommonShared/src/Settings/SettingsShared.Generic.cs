@@ -41,6 +41,9 @@ namespace CyvaVan.Common.Shared.Settings
         private List<DramLedSyncSetSettings> dramLedSettingCollection;
         private List<DramLedRgbSyncSetSettings> dramLedRgbSettingCollection;
         private List<GroupSetting> groupSettingCollection;
+        private readonly object ledStripGeneralSettingsLock = new object();
+        private readonly object ledStripGroupSettingsLock = new object();
+        private readonly object groupSettingLock = new object();
 
         public SettingsShared(IKeyValueStoreFactory keyValueStoreFactory)
         {
@@ -132,26 +135,32 @@ namespace CyvaVan.Common.Shared.Settings
         {
             // LED strip general settings come from the general store, unlike the group settings
             // below, so they are the same across all profiles.
-            if (reread)
-                this.ledStripGeneralSettingsCollection = this.ReadGeneral<List<LedStripGeneralSettings>>(
-                    LedStripGeneralSettingsKey,
-                    ListHelper<LedStripGeneralSettings>.Create);
+            lock (this.ledStripGeneralSettingsLock)
+            {
+                if (reread)
+                    this.ledStripGeneralSettingsCollection = this.ReadGeneral<List<LedStripGeneralSettings>>(
+                        LedStripGeneralSettingsKey,
+                        ListHelper<LedStripGeneralSettings>.Create);
 
-            return
-                this.ledStripGeneralSettingsCollection.FirstOrDefault(
-                    s => s.Sensor.Equals(instance));
+                return
+                    this.ledStripGeneralSettingsCollection.FirstOrDefault(
+                        s => s.Sensor.Equals(instance));
+            }
         }
 
         public LedStripGroupSettings GetLedStripGroupSettings(SensorInstance instance, bool reread)
         {
-            if (reread)
-                this.ledStripGroupSettingsCollection = this.ReadProfile<List<LedStripGroupSettings>>(
-                    LedStripGroupSettingsKey,
-                    ListHelper<LedStripGroupSettings>.Create);
+            lock (this.ledStripGroupSettingsLock)
+            {
+                if (reread)
+                    this.ledStripGroupSettingsCollection = this.ReadProfile<List<LedStripGroupSettings>>(
+                        LedStripGroupSettingsKey,
+                        ListHelper<LedStripGroupSettings>.Create);
 
-            return
-                this.ledStripGroupSettingsCollection.FirstOrDefault(
-                    s => s.Sensor.Equals(instance));
+                return
+                    this.ledStripGroupSettingsCollection.FirstOrDefault(
+                        s => s.Sensor.Equals(instance));
+            }
         }
 
         public void SaveLiquidCooler(LiquidCoolerSettings settings)
@@ -192,15 +201,18 @@ namespace CyvaVan.Common.Shared.Settings
 
         /// <summary>
         /// The update runs on a thread-pool task, so the caller returns before the list changes or
-        /// is written. Concurrent saves change the same List without synchronisation.
+        /// is written. Concurrent saves and rereads of the List are serialised by a lock.
         /// </summary>
         public void SaveLedStripGeneralSettings(LedStripGeneralSettings settings)
         {
             Task.Run(
                 () =>
                     {
-                        ListHelper<LedStripGeneralSettings>.AddOrUpdate(this.ledStripGeneralSettingsCollection, settings, s => s.Sensor.Equals(settings.Sensor));
-                        this.WriteGeneral(this.ledStripGeneralSettingsCollection, LedStripGeneralSettingsKey);
+                        lock (this.ledStripGeneralSettingsLock)
+                        {
+                            ListHelper<LedStripGeneralSettings>.AddOrUpdate(this.ledStripGeneralSettingsCollection, settings, s => s.Sensor.Equals(settings.Sensor));
+                            this.WriteGeneral(this.ledStripGeneralSettingsCollection, LedStripGeneralSettingsKey);
+                        }
                     });
         }
 
@@ -209,8 +221,11 @@ namespace CyvaVan.Common.Shared.Settings
             Task.Run(
                 () =>
                     {
-                        ListHelper<LedStripGroupSettings>.AddOrUpdate(this.ledStripGroupSettingsCollection, settings, s => s.Sensor.Equals(settings.Sensor));
-                        this.WriteProfile(this.ledStripGroupSettingsCollection, LedStripGroupSettingsKey);
+                        lock (this.ledStripGroupSettingsLock)
+                        {
+                            ListHelper<LedStripGroupSettings>.AddOrUpdate(this.ledStripGroupSettingsCollection, settings, s => s.Sensor.Equals(settings.Sensor));
+                            this.WriteProfile(this.ledStripGroupSettingsCollection, LedStripGroupSettingsKey);
+                        }
                     });
         }
 
@@ -322,11 +337,14 @@ namespace CyvaVan.Common.Shared.Settings
 
         public GroupSetting GetGroupSetting(SensorInstance instance)
         {
-            this.groupSettingCollection = this.ReadProfile(
-                GroupSettingsKey,
-                ListHelper<GroupSetting>.Create);
+            lock (this.groupSettingLock)
+            {
+                this.groupSettingCollection = this.ReadProfile(
+                    GroupSettingsKey,
+                    ListHelper<GroupSetting>.Create);
 
-            return this.groupSettingCollection.FirstOrDefault(s => s.Instance.Equals(instance));
+                return this.groupSettingCollection.FirstOrDefault(s => s.Instance.Equals(instance));
+            }
         }
 
         public void SaveGroupSetting(GroupSetting setting)
@@ -337,8 +355,11 @@ namespace CyvaVan.Common.Shared.Settings
                 Task.Run(
                     () =>
                         {
-                            ListHelper<GroupSetting>.AddOrUpdate(this.groupSettingCollection, setting, s => s.Instance.Equals(setting.Instance));
-                            this.WriteProfile(this.groupSettingCollection, GroupSettingsKey);
+                            lock (this.groupSettingLock)
+                            {
+                                ListHelper<GroupSetting>.AddOrUpdate(this.groupSettingCollection, setting, s => s.Instance.Equals(setting.Instance));
+                                this.WriteProfile(this.groupSettingCollection, GroupSettingsKey);
+                            }
                         });
             }
         }
@@ -440,6 +461,7 @@ namespace CyvaVan.Common.Shared.Settings
             }
             else
             {
+                collection.RemoveAll(s => ReferenceEquals(s, settings));
                 foreach (SensorInstance sens in settings.Sensors)
                 {
                     T current = collection.FirstOrDefault(s => s.Sensors.Contains(sens));
