@@ -34,9 +34,9 @@ namespace CyvaVan.Common.Shared.Settings.Timings
             if (a is null) return false;
             //    check null on right side
             if (b is null) return false;
-            // Equality rests on hash codes alone, so keys whose hash codes coincide count as equal
-            // even when their devices differ.
-            return a.GetHashCode() == b.GetHashCode();
+            // Equality compares the device and the path code.
+            return Equals(a.DeviceInfo, b.DeviceInfo)
+                && (int)a.DevicePathToken.PathCode == (int)b.DevicePathToken.PathCode;
         }
 
         public static bool operator !=(TimingSyncKey a, TimingSyncKey b)
