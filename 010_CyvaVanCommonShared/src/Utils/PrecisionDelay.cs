@@ -27,6 +27,8 @@ namespace CyvaVan.Common.Shared.Utils
                 cbHandler = new TimerEventHandler(Callback);
 
             uint id = timeSetEvent(msDelay, msResolution, cbHandler, ref userCtx, 0);
+            if (id == 0)
+                return;
             resetEvent.WaitOne();
 
             timeKillEvent(id);
