@@ -71,6 +71,7 @@ namespace CyvaVan.Service.Service
         public void ClearHandledDevices()
         {
             this.handledDevices.Clear();
+            this.handledDramLedSensors.Clear();
         }
 
         #endregion
