@@ -70,6 +70,7 @@ namespace CyvaVan.Service.Service
                     PowerManagementStatus = PowerStatus.Sleeping;
                     break;
                 case 7: // resume
+                case 18: // automatic resume
                     PowerManagementStatus = PowerStatus.Awake;
                     break;
                 default:
