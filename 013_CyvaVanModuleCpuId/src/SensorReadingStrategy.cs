@@ -365,12 +365,12 @@ namespace CyvaVan.Module.CpuId
                     int core = 0;
 
                     // first order them and then renumber so order of reading doesn't matter
-                    foreach (var sensorInfo in sensors.Where(i => i.Name.StartsWith("Core")).OrderBy(i => i.Name))
+                    foreach (var sensorInfo in sensors.Where(i => i.Name.StartsWith("Core")).OrderBy(i => i.Name.Length).ThenBy(i => i.Name))
                     {
-                        // Numbering follows the ordinal sort of the SDK names, not the read order.
-                        // For example, "Core 1", "Core 10" and "Core 2" become "Core #1", "Core
-                        // #2" and "Core #3", so names with two-digit numbers sort before single
-                        // digits.
+                        // Numbering follows the sort of the names, shorter names first, not the
+                        // read order. For example, "Core #1", "Core #10" and "Core #2" become
+                        // "Core #1", "Core #3" and "Core #2", so single digits sort before
+                        // two-digit numbers.
                         sensorInfo.Name = BuildNumberedName("Core", core++, sensors.Count);
                     }
                 }

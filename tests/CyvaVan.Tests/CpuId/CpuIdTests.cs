@@ -90,5 +90,19 @@ namespace CyvaVan.Tests.CpuId
             Assert.Equal(new[] { "Processor:Processor", "Temperature:Core #1=40", "Temperature:Package #2=45", "Temperature:Core #2=41", "Load:Load=12" }, visitor.Visits[1].Select(Describe));
             Assert.Equal("2", visitor.Visits[1][0].DeviceInfo.SerialNumber);
         }
+
+        [Fact]
+        public async Task CoresAreNumberedInTheirOrderPastNine()
+        {
+            var visitor = new RecordingVisitor();
+            using (var sdk = new FakeSdk())
+            {
+                sdk.Devices.Add((CpuIdDeviceType.Processor, "Processor", Enumerable.Range(0, 11).Select(i => (SensorClass.wscSensorClassTemperature, $"Core {i}", (float)i)).ToArray()));
+
+                await new CpuIdComponent().Accept(visitor);
+            }
+
+            Assert.Equal(Enumerable.Range(0, 11).Select(i => $"Temperature:Core #{i + 1}={i}"), visitor.Visits.Single().Skip(1).Select(Describe));
+        }
     }
 }
