@@ -230,19 +230,24 @@ namespace CyvaVan.Module.Dram
 			{
 				// Skips slots whose bit is clear in the slot map, so each listed module takes the
 				// next populated slot. For a map of 0b1010 the first module gets slot 1 and the
-				// second gets slot 3. The loop never ends if the map has fewer set bits than
-				// modules remain.
-				while (((slotmap >> slotIndex) & 1) == 0)
+				// second gets slot 3. A map with fewer set bits than modules gives no device for the
+				// remaining modules.
+				while (slotIndex < 32 && ((slotmap >> slotIndex) & 1) == 0)
 				{
 					slotIndex++;
 				}
+				if (slotIndex >= 32)
+				{
+					return null;
+				}
+				int slot = slotIndex++;
 				DramLedType ledType = MotherboardChipsetHelper.GetLedType(CPUIDSDK.Sdk.GetSPDModulePartNumber(i));
 				// The same enumeration serves both passes; nonetype picks either modules with an
 				// LED type or modules without one, and every other module is dropped as null.
 				return ((ledType != 0 && !nonetype) || (ledType == DramLedType.None && nonetype)) ? new
 				{
 					spdIndex = i,
-					orderIndex = MotherboardChipsetHelper.GetSlotOrder(chipset, slotIndex++)
+					orderIndex = MotherboardChipsetHelper.GetSlotOrder(chipset, slot)
 				} : null;
 			}).Where(item => item != null).OrderBy(item => item.orderIndex)
 				.Select(item => new DramDevice(CPUIDSDK.Sdk, item.spdIndex, indexes[item.spdIndex], n++))
