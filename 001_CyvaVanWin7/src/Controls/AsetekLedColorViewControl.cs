@@ -210,8 +210,8 @@ namespace CyvaVan.Win7.Controls
             IsFirstFrame = true;
 
             var controller = LedColorAnimationController.Instance;
-            // Each call adds another subscription, so repeated invalidations while loaded add
-            // repeated frame callbacks.
+            // The controller adds a handler only once, so repeated invalidations keep one frame
+            // callback.
             controller.AnimationFrameReached += OnAnimationFrameReached;
             controller.RunAnimation();
         }

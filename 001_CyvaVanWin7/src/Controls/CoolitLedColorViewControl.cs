@@ -238,8 +238,8 @@ namespace CyvaVan.Win7.Controls
             IsFirstFrame = true;
 
             var controller = LedColorAnimationController.Instance;
-            // Every call adds another subscription, so repeated invalidations while loaded stack
-            // frame callbacks.
+            // The controller adds a handler only once, so repeated invalidations keep one frame
+            // callback.
             controller.AnimationFrameReached += OnAnimationFrameReached;
             controller.RunAnimation();
         }

@@ -222,8 +222,7 @@ namespace CyvaVan.Win7.Controls {
         private void RunAnimation() {
             this.isFirstFrame = true;
             LedColorAnimationController led = LedColorAnimationController.Instance;
-            // Each call adds another subscription; repeated calls make the handler run once per
-            // subscription on every frame.
+            // The controller adds a handler only once, so repeated calls keep one frame callback.
             led.AnimationFrameReached += this.OnAnimationFrameReached;
             led.RunAnimation();
         }

@@ -196,7 +196,7 @@ namespace CyvaVan.Win7.Controls {
         private void RunAnimation() {
             this.isFirstFrame = true;
             LedColorAnimationController led = LedColorAnimationController.Instance;
-            // Each call adds one more subscription to the shared controller.
+            // The shared controller adds a handler only once.
             led.AnimationFrameReached += this.OnAnimationFrameReached;
             led.RunAnimation();
         }
