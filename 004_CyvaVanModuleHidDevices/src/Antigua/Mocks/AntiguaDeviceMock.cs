@@ -59,9 +59,8 @@ namespace CyvaVan.Module.HidDevices.Antigua.Mocks {
 
             foreach (var ledStripeIndex in EnumsUtil.GetAllValuesEnum<AntiguaLedStripIndexType>()) {
                 foreach (var colorData in GetColorContainerData(groupsService, ledStripeIndex)) {
-                    // The interpolated color is reported under the Temperature sensor type, not
-                    // Led.
-                    yield return dataFactory.CreateData(colorData.RgbColor.ToByteArray(), AntiguaSensorType.Temperature,
+                    // The interpolated color is reported under the LedColor sensor type, not Led.
+                    yield return dataFactory.CreateData(colorData.RgbColor.ToByteArray(), AntiguaSensorType.LedColor,
                         colorData.LedStripIndex, colorData.LedGroupIndex);
                 }
             }

@@ -13,6 +13,5 @@ namespace CyvaVan.Common.DevicesDefinitions.BarbudaAntigua.Antigua
         Led = LedStrip,
         Version = FirmwareVersion,
         SENSOR_TYPE_BOOTLOADER_VERSION = BootloaderVersion,
-        Temperature = LedColor,
     }
 }
