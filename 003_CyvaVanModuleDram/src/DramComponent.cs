@@ -191,10 +191,10 @@ namespace CyvaVan.Module.Dram
 				MotherboardChipset chipset = MotherboardChipsetHelper.GetChipset(CPUIDSDK.Sdk);
 				int ddr5Count = -1;
 				int ddr4Count = -1;
-				int ddr3Count = -1;
+				int slotmap = -1;
 				int ddr2Count = -1;
 				int modulesCount = CPUIDSDK.Sdk.GetNumberOfSPDModules();
-				CPUIDSDK.Sdk.GetMemorySlotsConfig(ref ddr5Count, ref ddr4Count, ref ddr3Count, ref ddr2Count);
+				CPUIDSDK.Sdk.GetMemorySlotsConfig(ref ddr5Count, ref ddr4Count, ref slotmap, ref ddr2Count);
 				rgbProLedGeometry = new DramRgbProLedGeometry(ddr5Count, MotherboardChipsetHelper.HasPumpOnCenter(chipset));
 				int count = CPUIDSDK.Sdk.GetNumberOfDevices();
 				if (!CPUIDSDK.Sdk.IS_I_DEFINED(count))
@@ -212,8 +212,8 @@ namespace CyvaVan.Module.Dram
 					int index = 0;
 					// Modules with a known LED type are added first and modules with no LED type
 					// second, so LED modules always come first in the cache.
-					devicesCache.AddRange(GetDevices(nonetype: false, modulesCount, ddr3Count, chipset, indexes, ref index));
-					devicesCache.AddRange(GetDevices(nonetype: true, modulesCount, ddr3Count, chipset, indexes, ref index));
+					devicesCache.AddRange(GetDevices(nonetype: false, modulesCount, slotmap, chipset, indexes, ref index));
+					devicesCache.AddRange(GetDevices(nonetype: true, modulesCount, slotmap, chipset, indexes, ref index));
 				}
 			}
 			return devicesCache;
