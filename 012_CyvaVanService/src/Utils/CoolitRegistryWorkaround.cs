@@ -9,7 +9,8 @@ namespace CyvaVan.Service.Utils
     #endregion
 
     /// <summary>
-    /// Added as a temporary workaround to resolve the APP-3731 issue.
+    /// Turns off USB selective suspend and power management for the Coolit devices in the
+    /// registry.
     /// </summary>
     public static class CoolitRegistryWorkaround
     {
