@@ -36,7 +36,7 @@ namespace CyvaVan.Common.Shared.Settings.Timings
             if (b is null) return false;
             // Equality compares the device and the path code.
             return Equals(a.DeviceInfo, b.DeviceInfo)
-                && (int)a.DevicePathToken.PathCode == (int)b.DevicePathToken.PathCode;
+                && a.DevicePathToken.PathCode == b.DevicePathToken.PathCode;
         }
 
         public static bool operator !=(TimingSyncKey a, TimingSyncKey b)
