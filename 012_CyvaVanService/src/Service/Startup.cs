@@ -110,7 +110,7 @@ namespace CyvaVan.Service.Service
         private void ConfigureContainer(NinjectDependencyResolver container)
         {
             var serializer = container.Resolve<JsonSerializer>();
-            serializer.TypeNameHandling = TypeNameHandling.Auto;
+            serializer.TypeNameHandling = TypeNameHandling.None;
 
             container.Register(typeof(JsonSerializer), () => serializer);
 

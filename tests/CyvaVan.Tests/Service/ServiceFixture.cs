@@ -85,8 +85,8 @@ namespace CyvaVan.Tests.Service
     }
 
     /// <summary>
-    /// A client of the service as the program's client connects: long polling, type names read
-    /// where the service writes them.
+    /// A client of the service as the program's client connects: long polling and its
+    /// serializer's settings.
     /// </summary>
     public sealed class ServiceClient : IDisposable
     {

@@ -17,6 +17,7 @@ using CyvaVan.Common.Shared.DataSerialization.Zalvivo;
 using CyvaVan.Common.Shared.DevicesData;
 using CyvaVan.Common.Shared.Settings;
 using Microsoft.AspNet.SignalR.Client;
+using Newtonsoft.Json.Linq;
 using NLog;
 using NLog.Targets;
 using Xunit;
@@ -76,6 +77,12 @@ namespace CyvaVan.Tests.Service
                     int rpm = mode == ValvoNiaFanMode.Max ? 2000 : 1500;
                     Assert.True(ServiceClient.Arrives(client.Data, d => CoolerFan(d, cooler) == rpm));
                 }
+
+                // A type name that a message carries is not read: the request is the data it holds.
+                var request = JObject.FromObject(CoolerFanMode(cooler, ValvoNiaFanMode.Quiet));
+                request.AddFirst(new JProperty("$type", typeof(Version).AssemblyQualifiedName));
+                await client.ToServer.Invoke("OnData", request);
+                Assert.True(ServiceClient.Arrives(client.Data, d => CoolerFan(d, cooler) == 700));
             }
         }
 
