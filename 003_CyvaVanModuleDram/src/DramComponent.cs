@@ -256,7 +256,7 @@ namespace CyvaVan.Module.Dram
 			return list;
 		}
 
-		private Task ProcessSingleLedData(DeviceCommunicationData data)
+		private async Task ProcessSingleLedData(DeviceCommunicationData data)
 		{
 			base.TokenParser.GetEnumValue<DramControllerType>(data.DevicePathToken);
 			DramLedMode mode = (DramLedMode)data.Data[0];
@@ -273,22 +273,21 @@ namespace CyvaVan.Module.Dram
 			IEnumerable<DramSingleLedDevice> ledDevicesByModules = GetLedDevicesByModules<DramSingleLedDevice>(modules, direction);
 			int singleColorLedTiming = DramTimingsHelper.GetSingleColorLedTiming(mode, plateau, slope);
 			syncManager.ClearModules(ledDevicesByModules);
-			InitialSingleLedSetup(ledDevicesByModules, mode, brightness, plateau, slope, singleColorLedTiming, delay);
+			await InitialSingleLedSetup(ledDevicesByModules, mode, brightness, plateau, slope, singleColorLedTiming, delay);
 			// Mode zero gets no sync timer; every other mode is kept in step across modules by the
 			// sync manager.
 			if (mode != 0)
 			{
 				syncManager.SetupSync(singleColorLedTiming, delay, ledDevicesByModules);
 			}
-			return CompletedTask.Empty;
 		}
 
 		/// <summary>
-		/// This is async void, so callers do not wait for it and its exceptions are not seen by
-		/// them. All modules are first set to static full-level light (63), then the requested
-		/// effect is applied, so every module starts from the same state.
+		/// The request waits for it, so its exceptions reach the caller. All modules are first set
+		/// to static full-level light (63), then the requested effect is applied, so every module
+		/// starts from the same state.
 		/// </summary>
-		private async void InitialSingleLedSetup(IEnumerable<DramSingleLedDevice> modules, DramLedMode mode, byte brightness, byte plateau, byte slope, int timing, DramLedSyncDelay delay)
+		private async Task InitialSingleLedSetup(IEnumerable<DramSingleLedDevice> modules, DramLedMode mode, byte brightness, byte plateau, byte slope, int timing, DramLedSyncDelay delay)
 		{
 			List<DramSingleLedDevice> module = modules.ToList();
 			foreach (DramSingleLedDevice item in module)
@@ -301,7 +300,7 @@ namespace CyvaVan.Module.Dram
 			}
 		}
 
-		private Task ProcessLedRgbData(DeviceCommunicationData data)
+		private async Task ProcessLedRgbData(DeviceCommunicationData data)
 		{
 			base.TokenParser.GetEnumValue<DramControllerType>(data.DevicePathToken);
 			DramLedRgbMode mode = (DramLedRgbMode)data.Data[0];
@@ -336,15 +335,14 @@ namespace CyvaVan.Module.Dram
 			syncManager.ClearModules(ledDevicesByModules);
 			// Only the first num colours are passed on; the timing is worked out from that same
 			// count.
-			InitialRgbLedSetup(ledDevicesByModules, mode, list.Take(num).ToList(), plateau, slope, rgbLedTiming, delay);
+			await InitialRgbLedSetup(ledDevicesByModules, mode, list.Take(num).ToList(), plateau, slope, rgbLedTiming, delay);
 			if (mode != 0)
 			{
 				syncManager.SetupSync(rgbLedTiming, delay, ledDevicesByModules);
 			}
-			return CompletedTask.Empty;
 		}
 
-		private async void InitialRgbLedSetup(IEnumerable<DramRgbLedDevice> modules, DramLedRgbMode mode, List<RgbColor> colors, byte plateau, byte slope, int timing, DramLedSyncDelay delay)
+		private async Task InitialRgbLedSetup(IEnumerable<DramRgbLedDevice> modules, DramLedRgbMode mode, List<RgbColor> colors, byte plateau, byte slope, int timing, DramLedSyncDelay delay)
 		{
 			await Task.Run(delegate
 			{

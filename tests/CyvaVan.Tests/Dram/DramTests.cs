@@ -7,6 +7,7 @@ using CyvaVan.Common.DevicesDefinitions.Dram;
 using CyvaVan.Common.Shared.DataSerialization;
 using CyvaVan.Common.Shared.DataSerialization.Dram;
 using CyvaVan.Common.Shared.DevicesData;
+using CyvaVan.Common.Shared.Settings;
 using CyvaVan.Common.Shared.Settings.Led;
 using CyvaVan.Module.Dram;
 using CyvaVan.Module.Dram.Mocks;
@@ -105,6 +106,32 @@ namespace CyvaVan.Tests.Dram
             }
 
             Assert.Empty(visitor.Visits.SelectMany(v => v));
+        }
+
+        /// <summary>
+        /// A request's task ends once its modules are written, so a failed write reaches the
+        /// caller and the effect's sync starts only then.
+        /// </summary>
+        [Fact]
+        public async Task SingleLedRequestIsWrittenBeforeItsTaskEnds()
+        {
+            using (var sdk = new FakeSdk())
+            {
+                sdk.PartNumbers = new[] { "CMU16GX4M2A2666C16" };
+                sdk.SlotsConfig[2] = 0b0001;
+                sdk.Read = (address, register) => register == 0xA1 ? (byte?)0 : null;
+                var component = new DramComponent(null);
+                await component.Accept(new RecordingVisitor());
+
+                var module = new DeviceInstance("dramled", "1b1c", "0");
+                var settings = new DramLedSyncSetSettings(new SensorInstance(module, "LED #1")) { Mode = DramLedMode.Pulse, LedSyncDelay = DramLedSyncDelay.Long };
+                await component.ProcessControlData(DramCommunicationDataHelper.CreateLedCommunicationDataFromSettings(settings, module, DramLedType.Single));
+                Assert.Contains(sdk.Writes, w => w.Data.SequenceEqual(new byte[] { 164, 10, 165, 10 }));
+
+                settings.Mode = DramLedMode.Static;
+                await component.ProcessControlData(DramCommunicationDataHelper.CreateLedCommunicationDataFromSettings(settings, module, DramLedType.Single));
+                Assert.Equal(new byte[] { 160, 0 }, sdk.Writes.Last().Data);
+            }
         }
 
         [Theory]
