@@ -27,9 +27,8 @@ namespace CyvaVan.Common.Shared.Settings
             this.Sensor = sensor;
             // NumberOfColors matches the 7 entries in rainbowColors.
             this.NumberOfColors = 7;
-            // This assigns the shared static list itself rather than a copy. Changing Colors on
-            // one instance therefore changes RainbowColors for every instance.
-            this.Colors = RainbowColors;
+            // A copy, so that changing Colors on one instance leaves RainbowColors as it is.
+            this.Colors = new List<RgbColor>(RainbowColors);
             this.SingleColor = new RgbColor(Color.Red.ToArgb()); 
             // Green, yellow and red pair by index with 25, 35 and 45 degrees in
             // TempModeTemperatures. Both lists must keep the same length.
